@@ -148,7 +148,8 @@ public class AdManager : MonoBehaviour
 				}
 				callback(ShowResult.Failed);
 				break;
-			// Odd step 1 prefers the AdMob interstitial and falls back to Unity Ads.
+			// Odd step 1 prefers the AdMob interstitial and falls back to Unity Ads. If neither is
+			// ready, the result is Failed.
 			case 1:
 				if(interstitialReady)
 				{
@@ -156,6 +157,10 @@ public class AdManager : MonoBehaviour
 				}else if (Advertisement.IsReady())
 				{
 					Advertisement.Show(showOptions);
+				}
+				else
+				{
+					callback(ShowResult.Failed);
 				}
 				break;
 			case 2:

@@ -30,7 +30,7 @@ public class Fader : MonoBehaviour {
 	/// <summary>
 	/// Input is unblocked at once; the overlay is deactivated only after alpha reaches 0.
 	/// </summary>
-	public static void FadeIn(float duration, System.Action completeHandler){
+	public static void FadeIn(float duration = 1f, System.Action completeHandler = null){
 		instance.canvasGroup.blocksRaycasts = false;
 		Go.addTween(new GoTween(instance.canvasGroup, duration, new GoTweenConfig().floatProp("alpha", 0f), (result)=>{
 			instance.canvasGroup.gameObject.SetActive(false);

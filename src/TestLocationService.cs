@@ -95,8 +95,10 @@ public class TestLocationService : MonoBehaviour
 		if (reverseGeocodeResult.GetElementsByTagName("status").Item(0)
 			.ChildNodes.Item(0).Value != "OK")
 		{
-			// A non-OK status ends the coroutine without calling the callback, so the caller is
-			// never told.
+			if (progDlg.gameObject.activeSelf)
+				progDlg.Hide();
+
+			callback("Error");
 			yield break;
 		}
 

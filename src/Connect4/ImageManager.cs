@@ -8,7 +8,6 @@ using System;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using GameSparks.Api.Messages;
-using GameSparks.Api.Errors;
 
 namespace Connect4
 {

@@ -50,7 +50,7 @@ namespace Connect4
 			tag = "GameManager";
 
 			GameHUD.SetStartGameDialog(PlayerPrefs.GetString("StartGameDialog"));
-			gameMode = GameModeManager.GetGameMode(GameHUD.GetStartGameDialog().gameName);
+			gameMode = GameModeManager.GetGameMode(GameHUD.GetStartGameDialog().gameName, 0);
 			gameBoard = GameObject.Find("Board").GetComponent<CounterBoard>();
 			playerType = PlayerType.computer;
 			winner = GameStatus.noWinner;

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using GameSparks.Core;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
-using GameSparks.Api.Errors;
 using GameSparks.Api.Messages;
 
 using TMPro;

@@ -66,7 +66,7 @@ namespace Connect4
 
 		void _BuyItem(DialogResult shouldBuy)
 		{
-			if (shouldBuy == DialogResult.No)
+			if (shouldBuy == DialogResult.no)
 				return;
 
 			new BuyVirtualGoodsRequest().SetCurrencyType(1).SetQuantity(1).SetShortCode(item.ShortCode).Send((response) =>

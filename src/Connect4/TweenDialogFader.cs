@@ -40,7 +40,7 @@ namespace Connect4 {
 		}
 
 
-		public override void ShowDialog(Action callback) {
+		public override void ShowDialog(Action callback = null) {
 
 			// darken background
 			Go.addTween(new GoTween(blockPanelImage, panelDarkenTime, new GoTweenConfig().colorProp("color", new Color(0, 0, 0, 0.85f)).setEaseType(GoEaseType.Linear)));
@@ -49,7 +49,7 @@ namespace Connect4 {
 		}
 		
 
-		public override void HideDialog(Action callback) {
+		public override void HideDialog(Action callback = null) {
 			Go.addTween(new GoTween(blockPanelImage, panelClearTime, new GoTweenConfig().colorProp("color", Color.clear).setEaseType(GoEaseType.Linear)));
 			base.HideDialog(callback);
 		}

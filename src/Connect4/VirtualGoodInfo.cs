@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using GameSparks.Core;
 using GameSparks.Api.Responses;
-using SimpleJSON;
 
 namespace Connect4
 {

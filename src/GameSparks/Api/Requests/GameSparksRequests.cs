@@ -379,4 +379,172 @@ namespace GameSparks.Api.Requests{
 			return this;
 		}
 	}
+	
+	public class LogEventRequest_GET_CURRENT_SEASON : GSTypedRequest<LogEventRequest_GET_CURRENT_SEASON, LogEventResponse>
+	{
+		public LogEventRequest_GET_CURRENT_SEASON() : base("LogEventRequest")
+		{
+			request.AddString("eventKey", "GET_CURRENT_SEASON");
+		}
+		
+		protected override GSTypedResponse BuildResponse(GSObject response)
+		{
+			return new LogEventResponse(response);
+		}	
+	}
+	
+	public class LogEventRequest_GET_HIGHEST_LEAGUE : GSTypedRequest<LogEventRequest_GET_HIGHEST_LEAGUE, LogEventResponse>
+	{
+		public LogEventRequest_GET_HIGHEST_LEAGUE() : base("LogEventRequest")
+		{
+			request.AddString("eventKey", "GET_HIGHEST_LEAGUE");
+		}
+		
+		protected override GSTypedResponse BuildResponse(GSObject response)
+		{
+			return new LogEventResponse(response);
+		}	
+	}
+	
+	public class LogEventRequest_SAVE_SEASON_GAME_RESULT : GSTypedRequest<LogEventRequest_SAVE_SEASON_GAME_RESULT, LogEventResponse>
+	{
+		public LogEventRequest_SAVE_SEASON_GAME_RESULT() : base("LogEventRequest")
+		{
+			request.AddString("eventKey", "SAVE_SEASON_GAME_RESULT");
+		}
+		
+		protected override GSTypedResponse BuildResponse(GSObject response)
+		{
+			return new LogEventResponse(response);
+		}	
+		/// <summary>
+		/// Parameter Name: ROUND
+		/// </summary>
+		public LogEventRequest_SAVE_SEASON_GAME_RESULT Set_ROUND( long value )
+		{
+			request.AddNumber("ROUND", value);
+			return this;
+		}
+		/// <summary>
+		/// Parameter Name: GAME
+		/// </summary>
+		public LogEventRequest_SAVE_SEASON_GAME_RESULT Set_GAME( long value )
+		{
+			request.AddNumber("GAME", value);
+			return this;
+		}
+		/// <summary>
+		/// Parameter Name: RESULT_DATA
+		/// </summary>
+		public LogEventRequest_SAVE_SEASON_GAME_RESULT Set_RESULT_DATA( GSData value )
+		{
+			request.AddObject("RESULT_DATA", value);
+			return this;
+		}
+	}
+	
+	public class LogEventRequest_ABANDON_SEASON : GSTypedRequest<LogEventRequest_ABANDON_SEASON, LogEventResponse>
+	{
+		public LogEventRequest_ABANDON_SEASON() : base("LogEventRequest")
+		{
+			request.AddString("eventKey", "ABANDON_SEASON");
+		}
+		
+		protected override GSTypedResponse BuildResponse(GSObject response)
+		{
+			return new LogEventResponse(response);
+		}	
+		/// <summary>
+		/// Parameter Name: VALUE
+		/// </summary>
+		public LogEventRequest_ABANDON_SEASON Set_VALUE( long value )
+		{
+			request.AddNumber("VALUE", value);
+			return this;
+		}
+	}
+	
+	public class LogEventRequest_GET_SEASON_FIELD_VALUE : GSTypedRequest<LogEventRequest_GET_SEASON_FIELD_VALUE, LogEventResponse>
+	{
+		public LogEventRequest_GET_SEASON_FIELD_VALUE() : base("LogEventRequest")
+		{
+			request.AddString("eventKey", "GET_SEASON_FIELD_VALUE");
+		}
+		
+		protected override GSTypedResponse BuildResponse(GSObject response)
+		{
+			return new LogEventResponse(response);
+		}	
+		/// <summary>
+		/// Parameter Name: FIELD_NAME
+		/// </summary>
+		public LogEventRequest_GET_SEASON_FIELD_VALUE Set_FIELD_NAME( string value )
+		{
+			request.AddString("FIELD_NAME", value);
+			return this;
+		}
+	}
+	
+	public class LogEventRequest_GRANT_CURRENCY_1 : GSTypedRequest<LogEventRequest_GRANT_CURRENCY_1, LogEventResponse>
+	{
+		public LogEventRequest_GRANT_CURRENCY_1() : base("LogEventRequest")
+		{
+			request.AddString("eventKey", "GRANT_CURRENCY_1");
+		}
+		
+		protected override GSTypedResponse BuildResponse(GSObject response)
+		{
+			return new LogEventResponse(response);
+		}	
+		/// <summary>
+		/// Parameter Name: AMOUNT
+		/// </summary>
+		public LogEventRequest_GRANT_CURRENCY_1 Set_AMOUNT( long value )
+		{
+			request.AddNumber("AMOUNT", value);
+			return this;
+		}
+	}
+	
+	public class LogEventRequest_ADD_VIRTUAL_GOOD : GSTypedRequest<LogEventRequest_ADD_VIRTUAL_GOOD, LogEventResponse>
+	{
+		public LogEventRequest_ADD_VIRTUAL_GOOD() : base("LogEventRequest")
+		{
+			request.AddString("eventKey", "ADD_VIRTUAL_GOOD");
+		}
+		
+		protected override GSTypedResponse BuildResponse(GSObject response)
+		{
+			return new LogEventResponse(response);
+		}	
+		/// <summary>
+		/// Parameter Name: QTY
+		/// </summary>
+		public LogEventRequest_ADD_VIRTUAL_GOOD Set_QTY( long value )
+		{
+			request.AddNumber("QTY", value);
+			return this;
+		}
+		/// <summary>
+		/// Parameter Name: SHORT_CODE
+		/// </summary>
+		public LogEventRequest_ADD_VIRTUAL_GOOD Set_SHORT_CODE( string value )
+		{
+			request.AddString("SHORT_CODE", value);
+			return this;
+		}
+	}
+	
+	public class LogEventRequest_GET_PLAYER_VGOODS : GSTypedRequest<LogEventRequest_GET_PLAYER_VGOODS, LogEventResponse>
+	{
+		public LogEventRequest_GET_PLAYER_VGOODS() : base("LogEventRequest")
+		{
+			request.AddString("eventKey", "GET_PLAYER_VGOODS");
+		}
+		
+		protected override GSTypedResponse BuildResponse(GSObject response)
+		{
+			return new LogEventResponse(response);
+		}	
+	}
 }

@@ -1,0 +1,8 @@
+namespace Connect4
+{
+	public enum DialogResult
+	{
+		yes,
+		no
+	}
+}

@@ -1,0 +1,109 @@
+// Stand-in for the AdMob SDK (GoogleMobileAds.Api), for the .NET build: a plain ad service.
+// An interstitial is loaded once LoadAd is called; Show prints one line and raises AdClosed a frame
+// later (game frames, Engine.Ticked); a destroyed interstitial is no longer loaded. Banners only
+// keep whether they are shown.
+using System;
+using UnityEngine;
+
+namespace GoogleMobileAds.Api
+{
+	public class AdRequest
+	{
+		public class Builder
+		{
+			public AdRequest Build()
+			{
+				return new AdRequest();
+			}
+		}
+	}
+
+	public class AdSize
+	{
+		public static readonly AdSize Banner = new AdSize(320, 50);
+		public readonly int width, height;
+
+		public AdSize(int width, int height)
+		{
+			this.width = width;
+			this.height = height;
+		}
+	}
+
+	public enum AdPosition
+	{
+		Top,
+		Bottom
+	}
+
+	public class BannerView
+	{
+		public readonly string adUnitId;
+		public bool loaded, visible;
+
+		public BannerView(string adUnitId, AdSize adSize, AdPosition position)
+		{
+			this.adUnitId = adUnitId;
+		}
+
+		public void LoadAd(AdRequest request)
+		{
+			loaded = visible = true;
+		}
+
+		public void Show()
+		{
+			visible = true;
+		}
+
+		public void Hide()
+		{
+			visible = false;
+		}
+	}
+
+	public class InterstitialAd
+	{
+		public event EventHandler<EventArgs> AdClosed;
+		readonly string adUnitId;
+		bool loaded;
+
+		public InterstitialAd(string adUnitId)
+		{
+			this.adUnitId = adUnitId;
+		}
+
+		public void LoadAd(AdRequest request)
+		{
+			loaded = true;
+		}
+
+		public bool IsLoaded()
+		{
+			return loaded;
+		}
+
+		public void Show()
+		{
+			if (!loaded)
+				return;
+			Debug.Log("[AdMob] showing interstitial " + adUnitId);
+			// closed on the first tick of a later frame than this one
+			int shownFrame = Time.frameCount;
+			Action<float> tick = null;
+			tick = deltaTime => {
+				if (Time.frameCount == shownFrame)
+					return;
+				Engine.Ticked -= tick;
+				if (AdClosed != null)
+					AdClosed(this, EventArgs.Empty);
+			};
+			Engine.Ticked += tick;
+		}
+
+		public void Destroy()
+		{
+			loaded = false;
+		}
+	}
+}

@@ -1,0 +1,78 @@
+// The tests' way into the game: each test boots the host with its own empty data folder, captures
+// what the game prints, drives it with the player's commands and finds what it shows.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+using Connect4Host;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Connect4Tests
+{
+	public abstract class Harness : IDisposable
+	{
+		readonly TextWriter console = Console.Out;
+		readonly StringWriter log = new StringWriter();
+		protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "c4-test-" + Guid.NewGuid().ToString("N"));
+
+		// Boots the game with a new empty data folder (and, if given, a GPS location "lat,lon").
+		protected Harness() : this(null) { }
+
+		protected Harness(string gps)
+		{
+			Directory.CreateDirectory(dataPath);
+			Environment.SetEnvironmentVariable("CONNECT4_DATA_PATH", dataPath);
+			Environment.SetEnvironmentVariable("GPS_LOCATION", gps);
+			Console.SetOut(log);
+			Game.Boot();
+		}
+
+		// Boots again on the same data folder, as the player starting the game a second time.
+		protected void Reboot()
+		{
+			Game.Boot();
+		}
+
+		public void Dispose()
+		{
+			Console.SetOut(console);
+			Environment.SetEnvironmentVariable("GPS_LOCATION", null);
+			try { Directory.Delete(dataPath, true); } catch (IOException) { }
+		}
+
+		// what the game has printed so far
+		protected string Log { get { return log.ToString(); } }
+
+		protected void Run(params string[] commands)
+		{
+			foreach (string c in commands)
+				Game.Command(c);
+		}
+
+		// the front-most active object by name or path A/B (see Game.Find), or null
+		protected static GameObject Find(string path)
+		{
+			return Game.Find(path);
+		}
+
+		// the text an active object shows (TextMesh Pro or UI Text), or null if none is there
+		protected static string Text(string path)
+		{
+			GameObject go = Game.Find(path, g => g.GetComponent<TMP_Text>() != null || g.GetComponent<Text>() != null);
+			if (go == null)
+				return null;
+			TMP_Text tmp = go.GetComponent<TMP_Text>();
+			return tmp != null ? tmp.text : go.GetComponent<Text>().text;
+		}
+
+		// what "show" prints now: the scene, screen texts, open dialogs and the board
+		protected string Screen()
+		{
+			int start = log.GetStringBuilder().Length;
+			Game.Show();
+			return log.ToString().Substring(start);
+		}
+	}
+}
