@@ -5,7 +5,9 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
+using Connect4;
 using Connect4Host;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -73,6 +75,70 @@ namespace Connect4Tests
 			int start = log.GetStringBuilder().Length;
 			Game.Show();
 			return log.ToString().Substring(start);
+		}
+
+		// --- playing a game ---
+
+		static readonly string[] gameOverDialogs = { "GameWonDialog", "GameLostDialog", "GameDrawnDialog", "TimeUpDialog" };
+
+		// whether show lists that dialog as open
+		protected bool IsOpen(string dialog)
+		{
+			return Screen().Contains("Dialog " + dialog + ":");
+		}
+
+		// the game-over dialog that is open, or null
+		protected string GameOverDialog()
+		{
+			string screen = Screen();
+			return Array.Find(gameOverDialogs, d => screen.Contains("Dialog " + d + ":"));
+		}
+
+		// Opens a single game of that mode from the menu and starts it.
+		protected void StartSingleGame(string modeButton)
+		{
+			Run("click OkayButton", "click SingleGameButton", "click " + modeButton, "wait 2", "click StartGameButton", "wait 2");
+		}
+
+		// Taps columns (the first given, else the next that has room) until the game is over and
+		// its dialog shows; returns that dialog's name.
+		protected string PlayToEnd(int first = 3)
+		{
+			SinglePlayerGameManager manager = SinglePlayerGameManager.instance;
+			for (int turn = 0; turn < 100; turn++)
+			{
+				string open = GameOverDialog();
+				if (open != null)
+					return open;
+				if (manager.enabled && manager.waitingForMove && manager.playerType == PlayerType.human)
+				{
+					int column = first;
+					while (!manager.gameBoard.HumanCanDrop(column))
+						column = (column + 1) % manager.gameBoard.width;
+					Run("tap " + column);
+				}
+				Run("wait 2");
+			}
+			throw new Exception("the game did not end:\n" + Screen());
+		}
+
+		// how many counters that player (0 you, 1 the computer) has on the board
+		protected static int Counters(int player)
+		{
+			CounterBoard board = SinglePlayerGameManager.instance.gameBoard;
+			int n = 0;
+			foreach (Counter c in board.m_BoardSpaces)
+				if (c.playerNumber == player) n++;
+			return n;
+		}
+
+		// Waits until it is the player's move.
+		protected void WaitForYourMove()
+		{
+			SinglePlayerGameManager manager = SinglePlayerGameManager.instance;
+			for (int i = 0; i < 50 && !(manager.enabled && manager.waitingForMove && manager.playerType == PlayerType.human); i++)
+				Run("wait 0.5");
+			Assert.True(manager.waitingForMove && manager.playerType == PlayerType.human, "not your move:\n" + Screen());
 		}
 	}
 }

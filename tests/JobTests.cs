@@ -10,49 +10,6 @@ namespace Connect4Tests
 {
 	public class JobTests : Harness
 	{
-		static readonly string[] gameOverDialogs = { "GameWonDialog", "GameLostDialog", "GameDrawnDialog", "TimeUpDialog" };
-
-		// whether show lists that dialog as open
-		protected bool IsOpen(string dialog)
-		{
-			return Screen().Contains("Dialog " + dialog + ":");
-		}
-
-		// the game-over dialog that is open, or null
-		protected string GameOverDialog()
-		{
-			string screen = Screen();
-			return Array.Find(gameOverDialogs, d => screen.Contains("Dialog " + d + ":"));
-		}
-
-		// Opens a single game of that mode from the menu and starts it.
-		protected void StartSingleGame(string modeButton)
-		{
-			Run("click OkayButton", "click SingleGameButton", "click " + modeButton, "wait 2", "click StartGameButton", "wait 2");
-		}
-
-		// Taps columns (the middle first, then the first that has room) until the game is over and
-		// its dialog shows; returns that dialog's name.
-		protected string PlayToEnd()
-		{
-			SinglePlayerGameManager manager = SinglePlayerGameManager.instance;
-			for (int turn = 0; turn < 100; turn++)
-			{
-				string open = GameOverDialog();
-				if (open != null)
-					return open;
-				if (manager.enabled && manager.waitingForMove && manager.playerType == PlayerType.human)
-				{
-					int column = 3;
-					while (!manager.gameBoard.HumanCanDrop(column))
-						column = (column + 1) % manager.gameBoard.width;
-					Run("tap " + column);
-				}
-				Run("wait 2");
-			}
-			throw new Exception("the game did not end:\n" + Screen());
-		}
-
 		[Fact]
 		public void Start_ConnectsToTheCountrysRegionAndShowsTheDailyReward()
 		{
@@ -102,6 +59,86 @@ namespace Connect4Tests
 			Assert.Equal(1L, Convert.ToInt64(((System.Collections.Generic.IDictionary<string, object>)history.Value)[counter]));
 			Assert.Equal("1", Text(char.ToUpper(counter[0]) + counter.Substring(1) + "Text"));
 			Assert.True(IsOpen("StartGameDialog"));
+		}
+	
+		[Fact]
+		public void TimedGame_TheDropdownSetsTheLimitAndTimeUpLoses()
+		{
+			Run("click OkayButton", "click SingleGameButton", "click TimedGame", "wait 2", "pick TimeLimitDropdown 2");
+			Assert.Equal("90", Text("TimerText"));
+			Run("click StartGameButton", "wait 2");
+			WaitForYourMove();
+			Run("wait 30");
+			Assert.InRange(int.Parse(Text("TimerText")), 58, 61);
+			Run("wait 62");
+			Assert.Equal("TimeUpDialog", GameOverDialog());
+			Assert.Equal(GameStatus.timeup, SinglePlayerGameManager.instance.winner);
+			Assert.Equal("50", Text("TimeUpDialog/GoldEarnedText"));
+		}
+
+		[Fact]
+		public void TimedTurns_ATurnTimingOutPassesTheMoveToTheComputer()
+		{
+			Run("click OkayButton", "click SingleGameButton", "click TimedTurnsGame", "wait 2", "pick TimeLimitDropdown 2");
+			Assert.Equal("5", Text("TimerText"));
+			Run("click StartGameButton", "wait 2");
+			WaitForYourMove();
+			int computer = Counters(1);
+			Run("wait 5");
+			WaitForYourMove();
+			Assert.Equal(computer + 1, Counters(1));
+			Assert.Equal(0, Counters(0));
+			Assert.Null(GameOverDialog());
+		}
+
+		[Fact]
+		public void Undo_InGameAndAfterALossSpendsATokenOnTheServer()
+		{
+			Run("click OkayButton", "click SingleGameButton", "click StandardGame", "wait 2");
+			for (int i = 0; i < 6; i++)
+				Run("click NextOpponentButton", "click OkButton");
+			Assert.Equal("Magnus", Text("OpponentNameText"));
+			Run("click StartGameButton", "wait 2");
+			WaitForYourMove();
+			int computer = Counters(1);
+			Run("tap 0", "wait 3");
+			WaitForYourMove();
+			Assert.Equal(1, Counters(0));
+			Run("click UndoButton", "wait 1");
+			Assert.Equal(0, Counters(0));
+			Assert.Equal(computer, Counters(1));
+			Assert.Equal(2L, GameSparksServer.Goods["UNDO_TOKEN"]);
+			Assert.Equal("2", Text("TokensText"));
+
+			// the strongest opponent beats a player who plays the leftmost column with room
+			Assert.Equal("GameLostDialog", PlayToEnd(0));
+			int you = Counters(0);
+			Run("click GameLostDialog/UndoButton", "wait 2");
+			Assert.Null(GameOverDialog());
+			Assert.Equal(1L, GameSparksServer.Goods["UNDO_TOKEN"]);
+			Assert.Equal(you - 1, Counters(0));
+			Assert.Equal(GameStatus.noWinner, SinglePlayerGameManager.instance.winner);
+			WaitForYourMove();
+		}
+
+		[Fact]
+		public void Opponents_PreviousAndNextShowTheirDetailsAndSkills()
+		{
+			Run("click OkayButton", "click SingleGameButton", "click StandardGame", "wait 2");
+			Assert.Equal("Dot", Text("OpponentNameText"));
+			Run("click NextOpponentButton");
+			Assert.Equal("Pip", Text("OpponentNameText"));
+			Assert.Equal("2", Text("OpponentRankText"));
+			Assert.Contains("Dialog OpponentSkillDetailsWindow: PlayStyleText: \"neutral\"  ConcentrationText: \"Below Average\"  TacticsText: \"Very Eratic\"  SpeedText: \"Fast\"", Screen());
+			Run("click OkButton");
+			Assert.False(IsOpen("OpponentSkillDetailsWindow"));
+			Run("click PreviousOpponentButton", "click OkButton", "click PreviousOpponentButton", "click OkButton");
+			Assert.Equal("Dot", Text("OpponentNameText"));
+			Run("click OpponentSkillsButton");
+			Assert.Equal("aggressive", Text("PlayStyleText"));
+			Run("click OkButton", "click NextOpponentButton", "click OkButton", "click StartGameButton", "wait 2");
+			Assert.Contains("opponentName=Pip", Log);
+			Assert.Contains("[NextOpponentButton (off)]", Screen());
 		}
 	}
 }

@@ -102,7 +102,7 @@ public class SettingsDialog : MonoBehaviour {
 	public void ShowDialog()
 	{
 		ShowRegionName();
-		GetComponentInChildren<TweenDialog>().ShowDialog();
+		GetComponentInChildren<TweenDialog>(true).ShowDialog();
 	}
 
 	void ShowRegionName()

@@ -36,7 +36,7 @@ namespace GameSparks.Core
 		static float lastPump = -1;
 		static readonly List<KeyValuePair<float, Action>> inbox = new List<KeyValuePair<float, Action>>();
 		static readonly Dictionary<string, Pending> pending = new Dictionary<string, Pending>();
-		static readonly List<Pending> durableQueue = new List<Pending>();
+		static readonly List<Pending> waiting = new List<Pending>();	// sent at the next authentication
 
 		/// <summary>Connects for owner (a GameSparksUnity) with its platform and settings; the last one wins.</summary>
 		public static void Initialise(object owner, PlatformBase platform, GameSparksSettings settings)
@@ -80,10 +80,7 @@ namespace GameSparks.Core
 			foreach(var p in new List<Pending>(pending.Values))
 			{
 				StopTimer(p);
-				if(p.durable)
-					durableQueue.Add(p);
-				else
-					Queue(() => p.callback(TimeoutResponse(p.data)));
+				Wait(p);
 			}
 			pending.Clear();
 			if(wasAvailable && GameSparksAvailable != null)
@@ -97,7 +94,7 @@ namespace GameSparks.Core
 			GameSparksAuthenticated = null;
 			Disconnect();
 			inbox.Clear();
-			durableQueue.Clear();
+			waiting.Clear();
 			GameSparksTimer.StopAll();
 			lastPump = -1;
 		}
@@ -129,10 +126,23 @@ namespace GameSparks.Core
 			var p = new Pending { data = data, durable = durable, timeoutSeconds = timeoutSeconds > 0 ? timeoutSeconds : DefaultTimeoutSeconds, callback = callback };
 			if(Available && (Authenticated || !durable))
 				Transmit(p);
-			else if(durable)
-				durableQueue.Add(p);
 			else
-				Queue(() => callback(TimeoutResponse(data)));
+				Wait(p);
+		}
+
+		/// <summary>Keeps a request for the next authentication; one that is not durable fails at its time-out.</summary>
+		static void Wait(Pending p)
+		{
+			waiting.Add(p);
+			if(p.durable)
+				return;
+			p.timer = platform != null ? platform.GetTimer() : new GameSparksTimer();
+			p.timer.Initialize(p.timeoutSeconds * 1000, () =>
+			{
+				StopTimer(p);
+				if(waiting.Remove(p))
+					p.callback(TimeoutResponse(p.data));
+			});
 		}
 
 		static void Transmit(Pending p)
@@ -205,9 +215,10 @@ namespace GameSparks.Core
 					Authenticated = true;
 					if(GameSparksAuthenticated != null)
 						GameSparksAuthenticated(data.GetString("userId"));
-					foreach(var d in durableQueue.ToArray())
+					foreach(var d in waiting.ToArray())
 					{
-						durableQueue.Remove(d);
+						waiting.Remove(d);
+						StopTimer(d);
 						Transmit(d);
 					}
 				}

@@ -30,8 +30,10 @@ namespace UnityEngine
 				Func<string, byte[], byte[]> handler;
 				if (uri.IsFile)
 				{
-					if (File.Exists(uri.LocalPath)) m_bytes = File.ReadAllBytes(uri.LocalPath);
-					else m_error = "Couldn't open file " + uri.LocalPath;
+					// "file:///" + an absolute path gives four slashes: the path is what follows them
+					string path = "/" + Uri.UnescapeDataString(url.Substring("file://".Length)).TrimStart('/');
+					if (File.Exists(path)) m_bytes = File.ReadAllBytes(path);
+					else m_error = "Couldn't open file " + path;
 				}
 				else if (servers.TryGetValue(uri.Host, out handler))
 				{
