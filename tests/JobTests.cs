@@ -1,6 +1,8 @@
 // One short test for each of the game's jobs (DESIGN.md, "The jobs"), driven through the host with
 // the player's own commands: start, single games and their modes, undo and the opponents.
 using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Connect4;
 using GameSparks.Server;
@@ -17,21 +19,17 @@ namespace Connect4Tests
 			Assert.Contains("Region detection complete - authorised", Text("DebugText"));
 			Assert.Equal("Europe", PlayerPrefs.GetString("CachedGSManager"));
 			Assert.Equal("Europe", GameSparksManager.instance.name);
-			Assert.True(GS_Authenticated());
+			Assert.True(GameSparks.Core.GS.Authenticated);
 			Assert.Equal("Loyalty Reward!", Text("MessageBox/TitleText"));
 			Assert.Contains("Dialog MessageBox:", Screen());
+			// the daily reward's 100 gold is added to the 1000 the player had
 			Assert.Equal(1100, GameSparksServer.Gold);
 
 			Reboot();
 			// the cached region connects at once: no second region detection
-			Assert.Single(System.Text.RegularExpressions.Regex.Matches(Log, "Destroying region detection manager"));
+			Assert.Single(Regex.Matches(Log, "Destroying region detection manager"));
 			Assert.Equal("Connected!", Text("GameSparksManagerStatusText"));
 			Assert.Equal("Europe", GameSparksManager.instance.name);
-		}
-
-		static bool GS_Authenticated()
-		{
-			return GameSparks.Core.GS.Authenticated;
 		}
 
 		[Fact]
@@ -52,15 +50,15 @@ namespace Connect4Tests
 
 			Run("click " + dialog + "/ContinueButton", "wait 3");
 			Assert.Equal(gold + earned, GameSparksServer.Gold);
-			Assert.Contains("showing", Log);
+			Assert.Matches(@"\[(AdMob|Unity Ads)\] showing", Log);
 			string counter = dialog == "GameWonDialog" ? "wins" : dialog == "GameDrawnDialog" ? "draws" : "losses";
 			var history = Assert.Single(GameSparksServer.OpponentHistory.BaseData);
 			Assert.StartsWith("Dot_", history.Key);
-			Assert.Equal(1L, Convert.ToInt64(((System.Collections.Generic.IDictionary<string, object>)history.Value)[counter]));
+			Assert.Equal(1L, Convert.ToInt64(((IDictionary<string, object>)history.Value)[counter]));
 			Assert.Equal("1", Text(char.ToUpper(counter[0]) + counter.Substring(1) + "Text"));
 			Assert.True(IsOpen("StartGameDialog"));
 		}
-	
+
 		[Fact]
 		public void TimedGame_TheDropdownSetsTheLimitAndTimeUpLoses()
 		{

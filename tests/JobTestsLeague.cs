@@ -28,15 +28,22 @@ namespace Connect4Tests
 			Run("click MessageBoxNew/OkayButton", "wait 4");
 		}
 
-		// Plays the round's games from its intermission dialog, continuing after each.
-		void PlayRound()
+		// Plays the round's games from its intermission dialog, continuing after each; returns the
+		// gold the game-over dialogs showed.
+		int PlayRound()
 		{
+			int gold = 0;
 			for (int game = 1; game <= 3; game++)
 			{
+				if (game > 1)
+					Run("wait 3");
 				Assert.Contains("Game " + game + " of 3", Text("LeagueGameIntermissionDialog/InfoText"));
 				Run("click StartGameButton", "wait 2");
-				Run("click " + PlayToEnd() + "/ContinueButton", "wait 3");
+				string dialog = PlayToEnd();
+				gold += int.Parse(Text(dialog + "/GoldEarnedText"));
+				Run("click " + dialog + "/ContinueButton");
 			}
+			return gold;
 		}
 
 		[Fact]
@@ -79,7 +86,7 @@ namespace Connect4Tests
 
 			// back to the menu: the season continues or, confirmed, is abandoned for a new one
 			Run("click StartLeagueGameDialog/CancelButton", "wait 3", "click LeagueGameButton", "wait 1");
-			Assert.Contains("[ContinueSeason]  [LeagueTable]  [StartSeason]", Screen());
+			Assert.Contains("[ContinueSeason]  [LeagueTable]  [CloseButton]  [StartSeason]", Screen());
 			Run("click StartSeason", "wait 1");
 			Assert.Contains("really", Text("MessageBoxNew/MessageText"));
 			Run("click MessageBoxNew/OkayButton", "wait 4");
@@ -98,7 +105,7 @@ namespace Connect4Tests
 			Assert.Equal("Round 10", Text("StartLeagueGameDialog/Title"));
 			long gold = GameSparksServer.Gold, tickets = Tickets();
 			Run("click ContinueButton", "wait 3");
-			PlayRound();
+			gold += PlayRound();
 			for (int i = 0; i < 40 && !IsOpen("LeagueTableDialog"); i++)
 				Run("wait 0.25");
 			Run("click LeagueTableDialog/CloseButton", "wait 8");

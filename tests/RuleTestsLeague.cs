@@ -133,7 +133,11 @@ namespace Connect4Tests
 		{
 			StartLeagueGame();
 			string opponent = League.opponent.name;
+			Until(() => HumansMove, 10, "the player's move");
 			League.startingPlayerType = starter;
+			// a win shows its line, so the board holds one
+			if (result == GameStatus.humanWin || result == GameStatus.computerWin)
+				Assert.Equal(result, Lay(result == GameStatus.humanWin ? "XXXX" : "OOOO").CheckWinner());
 			League.winner = result;
 			Until(() => Find(dialog + "/ContinueButton") != null && Screen().Contains("Dialog " + dialog), 5, "the game over dialog");
 			Run("click " + dialog + "/ContinueButton", "wait 2");
