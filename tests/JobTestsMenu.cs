@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Connect4;
 using GameSparks.Server;
@@ -123,6 +124,22 @@ namespace Connect4Tests
 
 			Reboot();
 			Assert.Equal("Americas", GameSparksManager.instance.name);
+		}
+
+		[Fact]
+		public void Regions_DevelopmentModeUsesTheDevelopmentManager()
+		{
+			// a development build: the selector starts again with development mode on and no manager
+			RegionSelector selector = UnityEngine.Object.FindObjectOfType<RegionSelector>();
+			typeof(RegionSelector).GetField("developmentMode", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(selector, true);
+			UnityEngine.Object.DestroyImmediate(GameSparksManager.instance.gameObject);
+			GameSparks.Core.GS.Disconnect();
+			typeof(RegionSelector).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(selector, null);
+			Run("wait 3");
+
+			Assert.Equal("Development", GameSparksManager.instance.name);
+			Assert.True(GameSparks.Core.GS.Authenticated);
+			Assert.Contains("development settings manager activated", Text("DebugText"));
 		}
 
 		[Fact]
