@@ -181,6 +181,33 @@ namespace Connect4Tests
 		}
 
 		[Fact]
+		public void Small_NeedsConnectionAndConfirmationDialog()
+		{
+			// the league button needs the server: it turns off once the connection is lost
+			Run("click OkayButton");
+			Assert.Contains("[LeagueGameButton]", Screen());
+			GameSparks.Core.GS.Disconnect();
+			Run("wait 1");
+			Assert.Contains("[LeagueGameButton (off)]", Screen());
+
+			// a confirmation dialog answers with the button pressed, once it has hidden
+			GameObject go = new GameObject("ConfirmationDialog", typeof(RectTransform));
+			go.SetActive(false);
+			foreach (string name in new[] { "YesButton", "NoButton" })
+				new GameObject(name, typeof(RectTransform), typeof(UnityEngine.UI.Button)).transform.SetParent(go.transform, false);
+			go.AddComponent<TweenDialog>();
+			ConfirmationDialog dialog = go.AddComponent<ConfirmationDialog>();
+			go.SetActive(true);
+			DialogResult? answer = null;
+			dialog.ShowDialog(r => answer = r);
+			Run("click NoButton");
+			Assert.Null(answer);
+			Run("wait 1");
+			Assert.Equal(DialogResult.no, answer);
+			Assert.False(go.activeSelf);
+		}
+
+		[Fact]
 		public void Platform_DefaultPlatformSignsAndTimersFireUntilStopped()
 		{
 			var platform = GameSparksManager.instance.GetComponent<GameSparks.Platforms.DefaultPlatform>();

@@ -214,13 +214,6 @@ namespace Connect4Tests
 			Assert.Contains("DLC_COUNTER_GOLD", saved);
 			Assert.DoesNotContain("DLC_COUNTER_RUBY", saved);
 		}
-
-		[Fact]
-		public void PlatformSignsWithHmacSha256InBase64()
-		{
-			PlatformBase platform = UnityEngine.Object.FindObjectOfType<DefaultPlatform>();
-			Assert.Equal("W9zBRr9gdU5qBCQmCJV1x1oAPwidJzmDnexYuWTsOEM=", platform.MakeHmac("what do ya want for nothing?", "Jefe"));
-		}
 	}
 
 	public class RuleTestsTimers
