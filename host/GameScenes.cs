@@ -48,7 +48,6 @@ namespace Connect4Host
 			new Opponent("Magnus", 0, AIBrain.Attitude.aggressive, 0, AIOpponent.ThinkingSpeed.Slow, 7)
 		};
 
-
 		// the leagues' players: Bronze, Silver, Gold
 		static readonly Opponent[][] leagues = {
 			new Opponent[] {

@@ -4,7 +4,6 @@ using System;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.UI;
-using TMPro;
 using Connect4;
 using GameSparks.Platforms;
 using static Connect4Host.Build;

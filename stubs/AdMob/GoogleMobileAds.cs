@@ -20,35 +20,25 @@ namespace GoogleMobileAds.Api
 
 	public class AdSize
 	{
-		public static readonly AdSize Banner = new AdSize(320, 50);
-		public readonly int width, height;
-
-		public AdSize(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
+		public static readonly AdSize Banner = new AdSize();
 	}
 
 	public enum AdPosition
 	{
-		Top,
 		Bottom
 	}
 
 	public class BannerView
 	{
-		public readonly string adUnitId;
-		public bool loaded, visible;
+		public bool visible;
 
 		public BannerView(string adUnitId, AdSize adSize, AdPosition position)
 		{
-			this.adUnitId = adUnitId;
 		}
 
 		public void LoadAd(AdRequest request)
 		{
-			loaded = visible = true;
+			visible = true;
 		}
 
 		public void Show()

@@ -52,7 +52,7 @@ namespace GameSparks.Core
 			}
 			IGameSparksWebSocket s = null;
 			s = platform.GetSocket(
-				string.Format("wss://ws.gamesparks.local/ws/{0}/{1}", settings.PreviewBuild ? "preview" : "live", settings.ApiKey),
+				"wss://ws.gamesparks.local/ws/live/" + settings.ApiKey,
 				(text) => Queue(() => { if(s == socket) Receive(text); }),
 				() => Queue(() => { if(s == socket) Disconnect(); }),
 				() => {},

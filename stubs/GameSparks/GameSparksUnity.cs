@@ -49,5 +49,4 @@ public class GameSparksSettings : ScriptableObject
 {
 	public string ApiKey;
 	public string ApiSecret;
-	public bool PreviewBuild;
 }

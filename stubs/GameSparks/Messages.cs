@@ -25,7 +25,6 @@ namespace GameSparks.Api.Messages
 
 		public ScriptMessage(GSData data) : base(data) {}
 		public string ExtCode { get { return response.GetString("extCode"); } }
-		public GSData Data { get { return response.GetGSData("data"); } }
 
 		public override void NotifyListeners()
 		{
@@ -39,7 +38,6 @@ namespace GameSparks.Api.Messages
 		public static Action<UploadCompleteMessage> Listener;
 
 		public UploadCompleteMessage(GSData data) : base(data) {}
-		public string UploadId { get { return response.GetString("uploadId"); } }
 
 		public override void NotifyListeners()
 		{

@@ -15,17 +15,6 @@ namespace GameSparks.Api.Requests
 		public LogEventRequest SetEventAttribute(string name, GSData value) { request.AddObject(name, value); return this; }
 	}
 
-	public class LogChallengeEventRequest : GSTypedRequest<LogChallengeEventRequest, LogChallengeEventResponse>
-	{
-		public LogChallengeEventRequest() : base("LogChallengeEventRequest") {}
-		protected override GSTypedResponse BuildResponse(GSObject response) { return new LogChallengeEventResponse(response); }
-		public LogChallengeEventRequest SetChallengeInstanceId(string id) { request.AddString("challengeInstanceId", id); return this; }
-		public LogChallengeEventRequest SetEventKey(string eventKey) { request.AddString("eventKey", eventKey); return this; }
-		public LogChallengeEventRequest SetEventAttribute(string name, string value) { request.AddString(name, value); return this; }
-		public LogChallengeEventRequest SetEventAttribute(string name, long value) { request.AddNumber(name, value); return this; }
-		public LogChallengeEventRequest SetEventAttribute(string name, GSData value) { request.AddObject(name, value); return this; }
-	}
-
 	public class DeviceAuthenticationRequest : GSTypedRequest<DeviceAuthenticationRequest, AuthenticationResponse>
 	{
 		public DeviceAuthenticationRequest() : base("DeviceAuthenticationRequest")

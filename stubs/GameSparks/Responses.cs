@@ -43,7 +43,6 @@ namespace GameSparks.Api.Responses
 			public string Description { get { return response.GetString("description"); } }
 			public string Tags { get { return response.GetString("tags"); } }
 			public long? Currency1Cost { get { return response.GetLong("currency1Cost"); } }
-			public long? MaxQuantity { get { return response.GetLong("maxQuantity"); } }
 			public GSData PropertySet { get { return response.GetGSData("propertySet"); } }
 		}
 

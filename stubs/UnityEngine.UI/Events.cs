@@ -20,7 +20,6 @@ namespace UnityEngine.Events {
 
 	public class UnityEvent : UnityEventBase {
 		public void AddListener(UnityAction call) { Add(call); }
-		public void RemoveListener(UnityAction call) { Remove(call); }
 		public void Invoke() { foreach (UnityAction a in Snapshot()) a(); }
 	}
 
@@ -32,7 +31,6 @@ namespace UnityEngine.Events {
 
 	public class UnityEvent<T0, T1> : UnityEventBase {
 		public void AddListener(UnityAction<T0, T1> call) { Add(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
 		public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in Snapshot()) a(arg0, arg1); }
 	}
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
 		internal override string GetName() { return (object)m_gameObject != null ? m_gameObject.name : ""; }
 		internal override void SetName(string value) { m_gameObject.name = value; }
 
-		public bool CompareTag(string tag) { return m_gameObject.tag == tag; }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
@@ -61,12 +60,6 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in Engine.coroutines)
-				if (c.owner == this && c.routine == routine) c.done = true;
-		}
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 
 		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate)

@@ -14,8 +14,6 @@ namespace UnityEngine
 		public const float FrameTime = 0.05f;
 		public static bool quitRequested;
 		public static event Action<float> Ticked;
-		// Exceptions thrown by scripts' messages, coroutines and invokes (logged, then the frame goes on, as in Unity).
-		public static readonly List<Exception> errors = new List<Exception>();
 
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -90,7 +88,6 @@ namespace UnityEngine
 			coroutines.Clear();
 			invokes.Clear();
 			pendingDestroys.Clear();
-			errors.Clear();
 			suspend = 0;
 			SceneManager.Forget();
 			PlayerPrefs.prefs = null;
@@ -189,9 +186,9 @@ namespace UnityEngine
 			return null;
 		}
 
+		// An exception from a script's message, coroutine or invoke is logged and the frame goes on, as in Unity.
 		internal static void Fail(Exception e)
 		{
-			errors.Add(e);
 			Console.Out.WriteLine("Exception: " + e);
 		}
 

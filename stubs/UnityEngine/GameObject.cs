@@ -12,9 +12,7 @@ namespace UnityEngine
 		Transform m_transform;
 		public bool activeSelf { get; internal set; }
 		public string tag = "Untagged";
-		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, new Type[0]) { }
 		public GameObject(string name, params Type[] components)
 		{
@@ -46,8 +44,6 @@ namespace UnityEngine
 			activeSelf = value;
 			Engine.Sync(this);
 		}
-
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		internal void Attach(Component c)
 		{

@@ -38,13 +38,7 @@ namespace UnityEngine
 
 		// --- Instantiate ---
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, null); }
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Cloner.Clone(original, parent, worldPositionStays, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, false, position); }
+		public static Object Instantiate(Object original) { return Cloner.Clone(original); }
 
 		// --- Destroy ---
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -70,15 +64,6 @@ namespace UnityEngine
 						if (type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			List<T> list = new List<T>();
-			foreach (GameObject go in Engine.objects)
-				if (!go.destroyed && go.activeInHierarchy)
-					foreach (Component c in go.components)
-						if (c is T t) list.Add(t);
-			return list.ToArray();
-		}
 	}
 
 	// Clones GameObject trees: fields of the engine's own classes are all copied, those of game scripts
@@ -87,7 +72,7 @@ namespace UnityEngine
 	{
 		static Assembly stubs = typeof(Object).Assembly;
 
-		internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position)
+		internal static Object Clone(Object original)
 		{
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -108,8 +93,7 @@ namespace UnityEngine
 				foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
 					if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map, false);
 				root.name = srcGo.name + "(Clone)";
-				root.transform.localPosition = position ?? (parent != null && !worldStays ? srcGo.transform.localPosition : srcGo.transform.position);
-				if (parent != null) root.transform.SetParent(parent, worldStays);
+				root.transform.localPosition = srcGo.transform.position;
 			}
 			finally { Engine.suspend--; }
 			Engine.Sync(root);

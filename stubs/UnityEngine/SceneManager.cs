@@ -8,14 +8,13 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
 	}
 
 	public static class SceneManager
 	{
 		static List<string> names = new List<string>();
 		static List<Action> builders = new List<Action>();
-		static Scene active = new Scene { name = "", buildIndex = -1 };
+		static Scene active = new Scene { name = "" };
 		static string pending;
 		static bool loadedOnce;
 
@@ -34,15 +33,9 @@ namespace UnityEngine.SceneManagement
 			else pending = sceneName;
 		}
 
-		public static void LoadScene(int sceneBuildIndex)
-		{
-			if (sceneBuildIndex >= 0 && sceneBuildIndex < names.Count) LoadScene(names[sceneBuildIndex]);
-			else Debug.LogError("Scene with build index " + sceneBuildIndex + " couldn't be loaded.");
-		}
-
 		internal static void Forget()
 		{
-			active = new Scene { name = "", buildIndex = -1 };
+			active = new Scene { name = "" };
 			pending = null;
 			loadedOnce = false;
 		}
@@ -60,7 +53,7 @@ namespace UnityEngine.SceneManagement
 			try { builders[index](); }
 			catch (Exception e) { Engine.Fail(e); }
 			finally { Engine.suspend--; }
-			active = new Scene { name = name, buildIndex = index };
+			active = new Scene { name = name };
 			foreach (GameObject go in Engine.objects.ToArray())
 				if (!go.destroyed && go.transform.parent == null) Engine.Sync(go);
 			if (loadedOnce) Engine.SendToAll("OnLevelWasLoaded", index);

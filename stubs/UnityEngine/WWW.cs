@@ -16,13 +16,11 @@ namespace UnityEngine
 		readonly int frame;
 		byte[] m_bytes;
 		string m_error;
-		public string url { get; private set; }
 
 		public WWW(string url) : this(url, (byte[])null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data) { }
 		public WWW(string url, byte[] postData)
 		{
-			this.url = url;
 			frame = Time.frameCount;
 			try
 			{
@@ -50,16 +48,6 @@ namespace UnityEngine
 		public byte[] bytes { get { return isDone && m_bytes != null ? m_bytes : new byte[0]; } }
 		public string text { get { return isDone && m_bytes != null ? Encoding.UTF8.GetString(m_bytes) : ""; } }
 
-		public Texture2D texture
-		{
-			get
-			{
-				Texture2D t = new Texture2D(2, 2);
-				LoadImageIntoTexture(t);
-				return t;
-			}
-		}
-
 		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
 
 		public void Dispose() { }
@@ -73,20 +61,9 @@ namespace UnityEngine
 		List<object[]> files = new List<object[]>();
 
 		public void AddField(string fieldName, string value) { fields.Add(new string[] { fieldName, value }); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
 		{
 			files.Add(new object[] { fieldName, contents, fileName, mimeType ?? "application/octet-stream" });
-		}
-
-		public Dictionary<string, string> headers
-		{
-			get
-			{
-				Dictionary<string, string> h = new Dictionary<string, string>();
-				h["Content-Type"] = files.Count == 0 ? "application/x-www-form-urlencoded" : "multipart/form-data; boundary=\"" + Boundary + "\"";
-				return h;
-			}
 		}
 
 		public byte[] data

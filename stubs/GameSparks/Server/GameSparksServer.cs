@@ -28,18 +28,19 @@ namespace GameSparks.Server
 			public bool connected, authenticated;
 		}
 
-		// The player's state, open to tests.
-		public static string UserId, DisplayName, Country, DailyReward;
-		public static long Gold, DailyRewardGold;
+		// The player's state; the public part is open to tests.
+		public static long Gold;
 		public static int HighestLeague;
-		public static bool NewPlayer;
-		/// <summary>The day the daily reward was last given (null: due at the next authentication).</summary>
-		public static DateTime? LastRewardDay;
 		public static Dictionary<string, long> Goods;
 		public static GSData Season { get { return season == null ? null : new GSData(season); } }
 		public static GSData OpponentHistory { get { return new GSData(history); } }
 		public static int Uploads { get { return uploads.Count; } }
 
+		static string UserId, DisplayName, Country, DailyReward;
+		static long DailyRewardGold;
+		static bool NewPlayer;
+		/// <summary>The day the daily reward was last given (null: due at the next authentication).</summary>
+		static DateTime? LastRewardDay;
 		static List<Dictionary<string, object>> catalogue;
 		static Dictionary<string, object> season, history, opponentIndexes;
 		static Dictionary<string, byte[]> uploads;
@@ -265,8 +266,6 @@ namespace GameSparks.Server
 				return null;
 			case ".LogEventRequest":
 				return LogEvent(request.GetString("eventKey") ?? "", request, scriptData, messages);
-			case ".LogChallengeEventRequest":
-				return Error("challengeInstanceId", "INVALID");
 			default:
 				return Error("@class", "UNKNOWN_REQUEST");
 			}
