@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -311,13 +310,7 @@ namespace Connect4Host
 
 		static object Get(object target, string field)
 		{
-			for (Type t = target.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (f != null)
-					return f.GetValue(target);
-			}
-			return null;
+			return Build.Field(target, field)?.GetValue(target);
 		}
 
 		// the rects that TweenDialogFaders move while their own objects only darken the background
@@ -422,12 +415,7 @@ namespace Connect4Host
 			if (dropdown != null && dropdown.options.Count > 0)
 				return go.name + ": <" + dropdown.options[dropdown.value].text + "> (" + dropdown.value + " of 0-" + (dropdown.options.Count - 1) + ")";
 			if (go.GetComponent<VolumeMeter>() != null)
-			{
-				int leds = 0;
-				foreach (Led led in go.GetComponentsInChildren<Led>())
-					leds++;
-				return go.name + ": " + leds + " LEDs";
-			}
+				return go.name + ": " + go.GetComponentsInChildren<Led>().Length + " LEDs";
 			Image image = go.GetComponent<Image>();
 			if (image != null && (go.GetComponent<DraggableCounter>() != null || go.transform.parent != null && go.transform.parent.GetComponent<DroppableImage>() != null))
 				return "#" + go.transform.GetSiblingIndex() + " " + go.name + ": " + CounterName(image.sprite);

@@ -78,17 +78,10 @@ namespace GoogleMobileAds.Api
 			if (!loaded)
 				return;
 			Debug.Log("[AdMob] showing interstitial " + adUnitId);
-			// closed on the first tick of a later frame than this one
-			int shownFrame = Time.frameCount;
-			Action<float> tick = null;
-			tick = deltaTime => {
-				if (Time.frameCount == shownFrame)
-					return;
-				Engine.Ticked -= tick;
+			Engine.NextFrame(() => {
 				if (AdClosed != null)
 					AdClosed(this, EventArgs.Empty);
-			};
-			Engine.Ticked += tick;
+			});
 		}
 
 		public void Destroy()

@@ -153,8 +153,7 @@ internal abstract class GoTweenProperty
 	public static GoTweenProperty vector(Func<object, Vector3> get, Action<object, Vector3> put, Vector3 endValue, bool isRelative)
 	{
 		return new GoTweenProperty<Vector3>(get, put,
-			(a, b, e) => new Vector3(a.x + (b.x - a.x) * e, a.y + (b.y - a.y) * e, a.z + (b.z - a.z) * e),
-			(a, b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z), endValue, isRelative);
+			(a, b, e) => a + (b - a) * e, (a, b) => a + b, endValue, isRelative);
 	}
 }
 

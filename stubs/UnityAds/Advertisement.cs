@@ -39,17 +39,10 @@ namespace UnityEngine.Advertisements
 		{
 			Debug.Log("[Unity Ads] showing an ad" + (placementId != null ? " (" + placementId + ")" : ""));
 			var callback = options != null ? options.resultCallback : null;
-			// the result comes on the first tick of a later frame than this one
-			int shownFrame = Time.frameCount;
-			Action<float> tick = null;
-			tick = deltaTime => {
-				if (Time.frameCount == shownFrame)
-					return;
-				Engine.Ticked -= tick;
+			Engine.NextFrame(() => {
 				if (callback != null)
 					callback(ShowResult.Finished);
-			};
-			Engine.Ticked += tick;
+			});
 		}
 	}
 }

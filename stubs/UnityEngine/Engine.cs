@@ -98,6 +98,20 @@ namespace UnityEngine
 
 		public static List<GameObject> AllObjects() { return objects.FindAll(o => !o.destroyed); }
 
+		// Runs action once, on the Ticked of a later frame than this one (a stand-in service's answer).
+		internal static void NextFrame(Action action)
+		{
+			int frame = Time.frameCount;
+			Action<float> tick = null;
+			tick = deltaTime =>
+			{
+				if (Time.frameCount == frame) return;
+				Ticked -= tick;
+				action();
+			};
+			Ticked += tick;
+		}
+
 		// Sends Awake, OnEnable and OnDisable to what changed in go's tree (or to just one component of go).
 		internal static void Sync(GameObject go, Component only = null)
 		{

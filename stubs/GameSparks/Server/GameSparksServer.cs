@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using GameSparks.Core;
@@ -427,42 +426,7 @@ namespace GameSparks.Server
 		/// <summary>A 64x64 white PNG.</summary>
 		static byte[] BlankPng()
 		{
-			if(blankPng != null)
-				return blankPng;
-			const int size = 64;
-			var raw = new byte[size * (1 + size * 4)];
-			for(int i = 0; i < raw.Length; i++)
-				raw[i] = (byte)(i % (1 + size * 4) == 0 ? 0 : 255);
-			var pixels = new MemoryStream();
-			using(var z = new ZLibStream(pixels, CompressionLevel.Optimal, true))
-				z.Write(raw, 0, raw.Length);
-			var png = new MemoryStream();
-			png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, 0, 8);
-			Chunk(png, "IHDR", new byte[] { 0, 0, 0, size, 0, 0, 0, size, 8, 6, 0, 0, 0 });
-			Chunk(png, "IDAT", pixels.ToArray());
-			Chunk(png, "IEND", new byte[0]);
-			return blankPng = png.ToArray();
-		}
-
-		static void Chunk(Stream s, string type, byte[] data)
-		{
-			var bytes = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
-			uint crc = 0xFFFFFFFF;
-			foreach(var b in bytes)
-			{
-				crc ^= b;
-				for(int k = 0; k < 8; k++)
-					crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-			}
-			crc = ~crc;
-			Write32(s, (uint)data.Length);
-			s.Write(bytes, 0, bytes.Length);
-			Write32(s, crc);
-		}
-
-		static void Write32(Stream s, uint v)
-		{
-			s.Write(new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }, 0, 4);
+			return blankPng ?? (blankPng = new Texture2D(64, 64).EncodeToPNG());
 		}
 	}
 }
