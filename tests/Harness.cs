@@ -94,10 +94,35 @@ namespace Connect4Tests
 			return Array.Find(gameOverDialogs, d => screen.Contains("Dialog " + d + ":"));
 		}
 
-		// Opens a single game of that mode from the menu and starts it.
-		protected void StartSingleGame(string modeButton)
+		// runs game frames until the condition holds (fails after that much game time)
+		protected static void Until(Func<bool> condition, float seconds, string what)
 		{
-			Run("click OkayButton", "click SingleGameButton", "click " + modeButton, "wait 2", "click StartGameButton", "wait 2");
+			for (float t = 0; !condition(); t += Engine.FrameTime)
+			{
+				Assert.True(t < seconds, "waited " + seconds + " s for " + what);
+				Engine.Frame();
+			}
+		}
+
+		// Opens a single game of the mode ("StandardGame", "TimedGame", "TimedTurnsGame") from the
+		// menu, with the time limit's dropdown index for the timed ones, and starts it.
+		protected void StartSingleGame(string mode = "StandardGame", int timeLimit = -1)
+		{
+			Run("click OkayButton", "click SingleGameButton", "click " + mode, "wait 2");
+			if (timeLimit >= 0)
+				Run("pick TimeLimitDropdown " + timeLimit);
+			Run("click StartGameButton");
+			Until(() => SinglePlayerGameManager.instance.enabled, 3, "the game to start");
+		}
+
+		// whether the running game waits for the player's move
+		protected static bool HumansMove
+		{
+			get
+			{
+				SinglePlayerGameManager manager = SinglePlayerGameManager.instance;
+				return manager.enabled && manager.waitingForMove && manager.playerType == PlayerType.human;
+			}
 		}
 
 		// Taps columns (the first given, else the next that has room) until the game is over and
@@ -110,7 +135,7 @@ namespace Connect4Tests
 				string open = GameOverDialog();
 				if (open != null)
 					return open;
-				if (manager.enabled && manager.waitingForMove && manager.playerType == PlayerType.human)
+				if (HumansMove)
 				{
 					int column = first;
 					while (!manager.gameBoard.HumanCanDrop(column))
@@ -136,7 +161,7 @@ namespace Connect4Tests
 		protected void WaitForYourMove()
 		{
 			SinglePlayerGameManager manager = SinglePlayerGameManager.instance;
-			for (int i = 0; i < 50 && !(manager.enabled && manager.waitingForMove && manager.playerType == PlayerType.human); i++)
+			for (int i = 0; i < 50 && !HumansMove; i++)
 				Run("wait 0.5");
 			Assert.True(manager.waitingForMove && manager.playerType == PlayerType.human, "not your move:\n" + Screen());
 		}

@@ -57,10 +57,10 @@ namespace Connect4Tests
 			Until(() => HumansMove, 10, "the player's move");
 			CounterBoard board = Manager.gameBoard;
 			var before = board.m_BoardSpaces.Cast<Counter>().Select(c => c.playerNumber + ":" + c.isEnabled + ":" + c.rend.sprite).ToList();
-			int computer = Count(board, 1);
+			int computer = Counters(1);
 
 			Run("tap 0");
-			Until(() => HumansMove && Count(board, 1) == computer + 1, 10, "the computer's answer");
+			Until(() => HumansMove && Counters(1) == computer + 1, 10, "the computer's answer");
 			Run("wait 0.2", "click GameHUD/UndoButton", "wait 0.5");
 
 			Assert.Equal(before, board.m_BoardSpaces.Cast<Counter>().Select(c => c.playerNumber + ":" + c.isEnabled + ":" + c.rend.sprite).ToList());
@@ -82,7 +82,7 @@ namespace Connect4Tests
 			Until(() => Manager.winner == GameStatus.timeup || !Manager.enabled, 10, "the time to run out");
 			Run("wait 1");
 			Assert.Contains("Dialog TimeUpDialog", Screen());
-			Assert.Equal(0, Count(Manager.gameBoard, 0));
+			Assert.Equal(0, Counters(0));
 		}
 
 		[Fact]
@@ -91,13 +91,13 @@ namespace Connect4Tests
 			StartSingleGame("TimedTurnsGame", 2);
 			Assert.Equal(5f, ((TimedGameMode)Manager.gameMode).timeLimit);
 			Until(() => HumansMove, 10, "the player's move");
-			int computer = Count(Manager.gameBoard, 1);
+			int computer = Counters(1);
 
 			Until(() => !HumansMove, 6, "the turn to pass");
 			Until(() => HumansMove, 10, "the computer's move");
 
-			Assert.Equal(computer + 1, Count(Manager.gameBoard, 1));
-			Assert.Equal(0, Count(Manager.gameBoard, 0));
+			Assert.Equal(computer + 1, Counters(1));
+			Assert.Equal(0, Counters(0));
 			Assert.Equal(GameStatus.noWinner, Manager.winner);
 		}
 	}
