@@ -15,6 +15,7 @@ namespace Connect4Host
 		public static readonly int[] TimedGameSeconds = { 300, 180, 90 };
 		public static readonly int[] TimedTurnSeconds = { 20, 10, 5 };
 		static readonly string[] difficulties = { "Easy", "Medium", "Hard" };
+		static readonly string[] leagueNames = { "Bronze", "Silver", "Gold" };
 
 		// name, AI error chance, attitude, changes attitude (chance), thinking speed, rank
 		struct Opponent
@@ -246,10 +247,9 @@ namespace Connect4Host
 		{
 			GameObject go = Obj("LeagueManager", null, typeof(LeagueManager));
 			string[] fields = { "league3Players", "league2Players", "league1Players" };
-			string[] names = { "Bronze", "Silver", "Gold" };
 			for (int l = 0; l < leagues.Length; l++)
 			{
-				Transform holder = Obj(names[l] + "League", go.transform).transform;
+				Transform holder = Obj(leagueNames[l] + "League", go.transform).transform;
 				AIOpponent[] players = new AIOpponent[leagues[l].Length];
 				for (int i = 0; i < players.Length; i++)
 					players[i] = AI(leagues[l][i], holder);
@@ -265,10 +265,9 @@ namespace Connect4Host
 			Set(go.GetComponent<StartNewSeasonDialog>(), "tweenDialog", go.GetComponent<TweenDialog>());
 
 			ToggleGroup leagues = Ui<ToggleGroup>("Leagues", go.transform);
-			string[] names = { "Bronze", "Silver", "Gold" };
-			for (int i = 0; i < names.Length; i++)
+			for (int i = 0; i < leagueNames.Length; i++)
 			{
-				Toggle t = Tgl(names[i] + " Toggle", leagues.transform, leagues, i == 0);
+				Toggle t = Tgl(leagueNames[i] + " Toggle", leagues.transform, leagues, i == 0);
 				t.gameObject.AddComponent<ToggleData>().data = i;
 				Img("Padlock", t.transform);
 			}

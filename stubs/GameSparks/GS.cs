@@ -245,7 +245,7 @@ namespace GameSparks.Core
 
 		protected abstract GSTypedResponse BuildResponse(GSObject response);
 
-		/// <summary>A durable request waits for an authenticated connection instead of failing.</summary>
+		/// <summary>A durable request waits for an authenticated connection with no time-out.</summary>
 		public TRequest SetDurable(bool durable)
 		{
 			this.durable = durable;
