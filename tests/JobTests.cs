@@ -137,6 +137,13 @@ namespace Connect4Tests
 			Run("click OkButton", "click NextOpponentButton", "click OkButton", "click StartGameButton", "wait 2");
 			Assert.Contains("opponentName=Pip", Log);
 			Assert.Contains("[NextOpponentButton (off)]", Screen());
+
+			// after two games against Pip, Dot shows its own record and Pip's counts both games
+			Run("click " + PlayToEnd() + "/ContinueButton", "wait 3", "click StartGameButton", "wait 2");
+			Run("click " + PlayToEnd() + "/ContinueButton", "wait 3", "click PreviousOpponentButton", "click OkButton");
+			Assert.Equal(new[] { "0", "0", "0" }, new[] { Text("WinsText"), Text("DrawsText"), Text("LossesText") });
+			Run("click NextOpponentButton", "click OkButton");
+			Assert.Equal(2, int.Parse(Text("WinsText")) + int.Parse(Text("DrawsText")) + int.Parse(Text("LossesText")));
 		}
 	}
 }

@@ -61,6 +61,7 @@ namespace Connect4Tests
 
 			Assert.Equal("Round 1", Text("StartLeagueGameDialog/Title"));
 			Assert.Equal("Round: 1 of 10 - Game: 1 of 3", Text("RoundText"));
+			Assert.Equal(GameSparksServer.Goods["UNDO_TOKEN"].ToString(), Text("TokensText"));
 			string opponent = Text("LeagueOpponentNameText");
 			Run("click ContinueButton", "wait 3");
 			PlayRound();
@@ -117,11 +118,13 @@ namespace Connect4Tests
 			Assert.Matches(@"^\d+$", Text("TotalPointsText"));
 			long prize = long.Parse(Text("PrizeMoneyText").Split(' ')[0]);
 			Assert.Equal(gold + prize, GameSparksServer.Gold);
-			Assert.Equal(tickets + 1, Tickets());
+			Assert.Equal(tickets + (position < 5 ? 1 : 0), Tickets());
 			Assert.Equal(position == 1 ? 1 : 0, GameSparksServer.HighestLeague);
 
 			Run("click EndOfSeasonDialog/CloseButton", "wait 3", "click LeagueGameButton", "wait 1");
 			Assert.Contains("[StartSeason]  [ContinueSeason (off)]  [LeagueTable]", Screen());
+			Run("click LeagueTable", "wait 2");
+			Assert.Contains("End Date: " + DateTime.Today.ToShortDateString(), Text("LeagueTableDialog/InfoText"));
 		}
 	}
 }

@@ -31,6 +31,7 @@ namespace Connect4Tests
 
 			Run("click SlotGrid/#1", "wait 1", "click MessageBox/OkayButton", "wait 2");
 			Assert.Equal(9L, GameSparksServer.Goods["UNDO_TOKEN"]);
+			Assert.Equal("9", Text("UndoesTotalText"));
 			Assert.False(GameSparksServer.Goods.ContainsKey("UNDO_TOKEN_PACK"));
 			Assert.Equal("Success!", Text("MessageBox/TitleText"));
 			Run("click MessageBox/OkayButton", "wait 1", "click NextPageButton", "wait 1");

@@ -182,7 +182,7 @@ namespace Connect4Tests
 		[InlineData(0, 1, "1500", "index=1", "SILVER_LEAGUE_TICKET", 1)]
 		[InlineData(2, 2, "3375", "index=2", "GOLD_LEAGUE_TICKET", 0)]
 		[InlineData(1, 3, "1500", "index=1", "SILVER_LEAGUE_TICKET", 0)]
-		[InlineData(0, 5, "375", "---", null, 0)]
+		[InlineData(0, 5, "375", "---", "BRONZE_LEAGUE_TICKET", 0)]
 		public void EndOfSeasonGivesPrizeAndTicketByPosition(int league, int position, string prize, string ticket, string ticketCode, int highest)
 		{
 			string[][] names = { new[] { "Bert", "Cora", "Dex", "Elsa", "Finn" }, new[] { "Gina", "Hank", "Iris", "Jules", "Kit" }, new[] { "Lena", "Milo", "Nora", "Oscar", "Pia" } };
@@ -194,7 +194,7 @@ namespace Connect4Tests
 			SaveSeason(league, new[] { Game("opponent", names[league][4], "playerScore", 10, "aiScore", 1) }, ai.ToArray());
 			Run("click LeagueGameButton", "wait 1", "click ContinueSeason", "wait 3");
 			long gold = GameSparksServer.Gold;
-			long tickets = ticketCode == null ? 0 : GameSparksServer.Goods.GetValueOrDefault(ticketCode);
+			long tickets = GameSparksServer.Goods.GetValueOrDefault(ticketCode);
 
 			EndOfSeasonDialog.instance.Show(League, () => { });
 			Run("wait 6");
@@ -204,8 +204,7 @@ namespace Connect4Tests
 			Assert.StartsWith(prize + " ", Text("PrizeMoneyText"));
 			Assert.Contains(ticket, Text("BonusRewardText"));
 			Assert.Equal(gold + long.Parse(prize), GameSparksServer.Gold);
-			if (ticketCode != null)
-				Assert.Equal(tickets + 1, GameSparksServer.Goods[ticketCode]);
+			Assert.Equal(tickets + (ticket == "---" ? 0 : 1), GameSparksServer.Goods.GetValueOrDefault(ticketCode));
 			Assert.Equal(highest, GameSparksServer.HighestLeague);
 		}
 

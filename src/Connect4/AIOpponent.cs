@@ -133,10 +133,9 @@ namespace Connect4 {
                         Debug.Log(response.ScriptData.JSON);
                     }
 
-                // This runs even when the request failed. Only a key missing from the cache is
-                // added; an existing cached record is left as it was.
+                // This runs even when the request failed. The cached record is written every
+                // time, so it keeps the latest totals.
                 var saveName = objectSaveName;
-                    if (!opponentsData.ContainsKey (saveName)) {
                         GSRequestData newSaveData = new GSRequestData ();
                         newSaveData.AddNumber ("wins", winInfo.wins);
                         newSaveData.AddNumber ("draws", winInfo.draws);
@@ -145,7 +144,6 @@ namespace Connect4 {
                         opponentsData.AddObject (saveName, newSaveData);
 
                         Debug.Log ("inserted - " + opponentsData.JSON);
-                    }
                 });
         }
 

@@ -65,7 +65,9 @@ namespace Connect4
 			bonusRewardText.SetText(GetBonusSeasonTicketNumberText(season));
 			Go.addTween(new GoTween(bonusRewardText.transform.parent, 1.0f, new GoTweenConfig().scale(2f, false).setEaseType(GoEaseType.Punch)));
 
-			new LogEventRequest_ADD_VIRTUAL_GOOD().Set_QTY(1L).Set_SHORT_CODE(Store.GetLeagueTicketCode(GetBonusSeasonTicketNumber(season))).SetDurable(true).Send(null);
+			// the ticket is granted where the text shows one (no lower than 4th)
+			if (season.GetPosition("Player") < 5)
+				new LogEventRequest_ADD_VIRTUAL_GOOD().Set_QTY(1L).Set_SHORT_CODE(Store.GetLeagueTicketCode(GetBonusSeasonTicketNumber(season))).SetDurable(true).Send(null);
 
 			yield return Yield.GetWaitForSeconds(0.5f);
 

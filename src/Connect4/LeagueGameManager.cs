@@ -37,6 +37,7 @@ namespace Connect4 {
             AIOpponent.LoadOpponentsHistory(()=> {
                 Debug.Log("History loaded");
             });
+            LoadUndoTokens();
         }
 
         protected override void OnLevelWasLoaded(int levelNum) {

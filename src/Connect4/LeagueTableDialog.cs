@@ -57,7 +57,7 @@ namespace Connect4
 
 				// write texts
 				string infoTextString = string.Format("<size=80%>Start Date: {0} \n\n", season.dateStarted.ToShortDateString());
-				infoTextString += string.Format("End Date: {0} \n\n", "In progress");
+				infoTextString += string.Format("End Date: {0} \n\n", season.dateEnded.HasValue ? season.dateEnded.Value.ToShortDateString() : "In progress");
 				infoTextString += "<size=100%>Player\t\t\tW\tD\tL\tPTS\n--------------------------------------------\n\n";
 
 				season.SortLeagueTableDescending();

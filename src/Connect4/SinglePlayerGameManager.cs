@@ -62,6 +62,15 @@ namespace Connect4
 				Debug.Log("History loaded");
 			});
 
+			LoadUndoTokens();
+
+			gameMode.Reset();
+
+			firstGameSinceAwake = true;
+		}
+
+		protected void LoadUndoTokens()
+		{
 			if (GS.Authenticated)
 			{
 				new AccountDetailsRequest().Send((response) =>
@@ -75,10 +84,6 @@ namespace Connect4
 				undoTokens = 1;
 				GameHUD.SetUndoButtonsText(undoTokens);
 			}
-
-			gameMode.Reset();
-
-			firstGameSinceAwake = true;
 		}
 
 		private void Start()
@@ -347,6 +352,7 @@ namespace Connect4
 			opponentIndex = Mathf.Clamp(opponentIndex + direction, 0, opponents.Length - 1);
 			gameInfo.aiOpponent = opponent;
 			opponent.LoadHistory();
+			GameHUD.DisplayOpponentHistory(opponent.winInfo);
 
 			GameHUD.DisplayOpponentSkillsWindow();
 			GameHUD.DisplayOpponentDetails(opponent);

@@ -148,6 +148,7 @@ namespace Connect4
 							{
 								new ConsumeVirtualGoodRequest().SetQuantity(1).SetShortCode(boughtItem.ShortCode).Send((packResponse) => {
 									AnalyticsManager.SendTokensPurchased(slot.itemName);
+									GetVirtualCurrency();
 								});
 							}
 							// Every bought item other than UNDO_TOKEN shows the purchase
