@@ -133,10 +133,10 @@ namespace Connect4Host
 			StartDialog("StartTimedGameDialog", hud, "Timed Game", TimedGameSeconds);
 			StartDialog("StartTimedTurnsGameDialog", hud, "Timed Turns", TimedTurnSeconds);
 
-			GameOver("GameWonDialog", hud, typeof(GameWonDialog), false);
-			GameOver("GameLostDialog", hud, typeof(GameLostDialog), true);
-			GameOver("GameDrawnDialog", hud, typeof(GameDrawnDialog), false);
-			GameOver("TimeUpDialog", hud, typeof(TimeUpDialog), true);
+			GameOver("GameWonDialog", hud, typeof(GameWonDialog), false, false);
+			GameOver("GameLostDialog", hud, typeof(GameLostDialog), true, true);
+			GameOver("GameDrawnDialog", hud, typeof(GameDrawnDialog), false, false);
+			GameOver("TimeUpDialog", hud, typeof(TimeUpDialog), false, true);
 
 			Board("Board", null, true);
 			Obj("TapScreenMessage", null, typeof(SpriteRenderer), typeof(TapScreenMessage));
@@ -176,7 +176,7 @@ namespace Connect4Host
 			Btn("StartGameButton", go.transform);
 		}
 
-		static void GameOver(string name, Transform hud, Type type, bool undo)
+		static void GameOver(string name, Transform hud, Type type, bool undo, bool disableOnAwake)
 		{
 			GameObject go = Ui(name, hud, type, typeof(DialogGameDetails));
 			DialogGameDetails details = go.GetComponent<DialogGameDetails>();
@@ -189,7 +189,7 @@ namespace Connect4Host
 				((GameOverDialog)go.GetComponent(type)).undoButton = Undo("UndoButton", go.transform);
 			Btn("ContinueButton", go.transform);
 			// the won and drawn dialogs hide themselves in Start
-			Set(go.GetComponent(type), "tweenDialog", Tween(go, undo));
+			Set(go.GetComponent(type), "tweenDialog", Tween(go, disableOnAwake));
 		}
 
 		// A board: the counters' holder, the falling counter, the whose-move markers.

@@ -72,6 +72,7 @@ namespace Connect4Tests
 			Assert.Equal("TimeUpDialog", GameOverDialog());
 			Assert.Equal(GameStatus.timeup, SinglePlayerGameManager.instance.winner);
 			Assert.Equal("50", Text("TimeUpDialog/GoldEarnedText"));
+			Assert.Null(Find("TimeUpDialog/UndoButton"));
 		}
 
 		[Fact]
@@ -117,6 +118,15 @@ namespace Connect4Tests
 			Assert.Equal(you - 1, Counters(0));
 			Assert.Equal(GameStatus.noWinner, SinglePlayerGameManager.instance.winner);
 			WaitForYourMove();
+
+			// the last token spent in game: the lost dialog's undo can't be clicked, Continue goes on
+			Run("click UndoButton", "wait 1");
+			Assert.Equal("0", Text("TokensText"));
+			Assert.Equal("GameLostDialog", PlayToEnd(0));
+			Run("click GameLostDialog/UndoButton", "wait 2");
+			Assert.Equal("GameLostDialog", GameOverDialog());
+			Run("click GameLostDialog/ContinueButton", "wait 3");
+			Assert.True(IsOpen("StartGameDialog"));
 		}
 
 		[Fact]

@@ -165,6 +165,9 @@ namespace Connect4
 			foreach (UndoButton button in instance.GetComponentsInChildren<UndoButton>(true))
 			{
 				button.SetTokensText(undoTokens);
+				// a game-over dialog's undo needs a token; the in-game undo keeps UndoButtonInteractable's rule
+				if (button != instance.undoButton)
+					button.interactable = undoTokens > 0;
 			}
 		}
 
