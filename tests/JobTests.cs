@@ -30,6 +30,9 @@ namespace Connect4Tests
 			Assert.Single(Regex.Matches(Log, "Destroying region detection manager"));
 			Assert.Equal("Connected!", Text("GameSparksManagerStatusText"));
 			Assert.Equal("Europe", GameSparksManager.instance.name);
+			// the server kept the player: no second reward the same day
+			Assert.Equal(1100, GameSparksServer.Gold);
+			Assert.DoesNotContain("Dialog MessageBox:", Screen());
 		}
 
 		[Fact]

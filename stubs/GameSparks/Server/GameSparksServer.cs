@@ -1,9 +1,11 @@
 // Stand-in for the game's GameSparks server (its cloud code, virtual goods, downloadables and uploads), for the
-// .NET build: plain, in process and in memory, seeded from GameSparksServerData.json (embedded). Clients reach it
+// .NET build: plain and in process. The player's state is kept in gamesparks-player.json in the data folder,
+// seeded from GameSparksServerData.json (embedded) when there is none; uploads stay in memory. Clients reach it
 // through GameSparksWebSocket by host name (a nonce answered with the HMAC of the API secret, then JSON requests
 // and pushed messages); its file host answers WWW for downloadable PNGs and uploads.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -46,13 +48,16 @@ namespace GameSparks.Server
 		static Dictionary<string, Connection> uploadTokens;
 		static int nextId;
 		static byte[] blankPng;
+		static string savedState;
+
+		static string StatePath { get { return Path.Combine(Application.persistentDataPath, "gamesparks-player.json"); } }
 
 		static GameSparksServer()
 		{
 			Load();
 		}
 
-		/// <summary>Reseeds the state from the data file and registers the hosts.</summary>
+		/// <summary>Reloads the player's state (the saved file, else the seed) and registers the hosts.</summary>
 		public static void Reset()
 		{
 			Load();
@@ -75,20 +80,41 @@ namespace GameSparks.Server
 			var data = new GSData(seed);
 			UserId = data.GetString("userId");
 			DisplayName = null;
+			DailyReward = data.GetGSData("dailyReward").GetString("text");
+			DailyRewardGold = data.GetGSData("dailyReward").GetLong("currency1").GetValueOrDefault();
+			catalogue = ((List<object>)seed["catalogue"]).Cast<Dictionary<string, object>>().ToList();
+			savedState = File.Exists(StatePath) ? File.ReadAllText(StatePath) : null;
+			var state = savedState == null ? seed : (Dictionary<string, object>)Json.Parse(savedState);
+			data = new GSData(state);
 			Gold = data.GetLong("currency1").GetValueOrDefault();
 			Goods = data.GetGSData("virtualGoods").BaseData.ToDictionary(p => p.Key, p => Convert.ToInt64(p.Value));
 			Country = data.GetString("country");
-			DailyReward = data.GetGSData("dailyReward").GetString("text");
-			DailyRewardGold = data.GetGSData("dailyReward").GetLong("currency1").GetValueOrDefault();
 			HighestLeague = data.GetInt("highestLeague").GetValueOrDefault();
-			catalogue = ((List<object>)seed["catalogue"]).Cast<Dictionary<string, object>>().ToList();
-			NewPlayer = true;
-			LastRewardDay = null;
-			season = null;
-			history = new Dictionary<string, object>();
-			opponentIndexes = new Dictionary<string, object>();
+			NewPlayer = data.GetBoolean("newPlayer") ?? true;
+			var day = data.GetString("lastRewardDay");
+			LastRewardDay = day == null ? (DateTime?)null : DateTime.ParseExact(day, "yyyy-MM-dd", CultureInfo.InvariantCulture);
+			season = Nested(state, "season");
+			history = Nested(state, "history") ?? new Dictionary<string, object>();
+			opponentIndexes = Nested(state, "opponentIndexes") ?? new Dictionary<string, object>();
 			uploads = new Dictionary<string, byte[]>();
 			uploadTokens = new Dictionary<string, Connection>();
+		}
+
+		static Dictionary<string, object> Nested(Dictionary<string, object> state, string key)
+		{
+			object value;
+			return state.TryGetValue(key, out value) ? value as Dictionary<string, object> : null;
+		}
+
+		/// <summary>Writes the player's state to its file when a request has changed it.</summary>
+		static void Save()
+		{
+			var state = Json.Write(new Dictionary<string, object> {
+				{ "currency1", Gold }, { "virtualGoods", GoodsData() }, { "country", Country }, { "highestLeague", (long)HighestLeague },
+				{ "newPlayer", NewPlayer }, { "lastRewardDay", LastRewardDay == null ? null : LastRewardDay.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) },
+				{ "season", season }, { "history", history }, { "opponentIndexes", opponentIndexes } });
+			if(state != savedState)
+				File.WriteAllText(StatePath, savedState = state);
 		}
 
 		static Dictionary<string, object> Good(string shortCode)
@@ -175,6 +201,7 @@ namespace GameSparks.Server
 				response["error"] = error;
 			else if(scriptData.Count > 0)
 				response["scriptData"] = scriptData;
+			Save();
 			Send(c, response);
 			foreach(var message in messages)
 				Send(c, message);
