@@ -84,8 +84,7 @@ namespace GameSparks.Server
 			DailyRewardGold = data.GetGSData("dailyReward").GetLong("currency1").GetValueOrDefault();
 			catalogue = ((List<object>)seed["catalogue"]).Cast<Dictionary<string, object>>().ToList();
 			savedState = File.Exists(StatePath) ? File.ReadAllText(StatePath) : null;
-			var state = savedState == null ? seed : (Dictionary<string, object>)Json.Parse(savedState);
-			data = new GSData(state);
+			data = new GSData(savedState == null ? seed : (Dictionary<string, object>)Json.Parse(savedState));
 			Gold = data.GetLong("currency1").GetValueOrDefault();
 			Goods = data.GetGSData("virtualGoods").BaseData.ToDictionary(p => p.Key, p => Convert.ToInt64(p.Value));
 			Country = data.GetString("country");
@@ -93,17 +92,11 @@ namespace GameSparks.Server
 			NewPlayer = data.GetBoolean("newPlayer") ?? true;
 			var day = data.GetString("lastRewardDay");
 			LastRewardDay = day == null ? (DateTime?)null : DateTime.ParseExact(day, "yyyy-MM-dd", CultureInfo.InvariantCulture);
-			season = Nested(state, "season");
-			history = Nested(state, "history") ?? new Dictionary<string, object>();
-			opponentIndexes = Nested(state, "opponentIndexes") ?? new Dictionary<string, object>();
+			season = data.GetGSData("season")?.BaseData as Dictionary<string, object>;
+			history = data.GetGSData("history")?.BaseData as Dictionary<string, object> ?? new Dictionary<string, object>();
+			opponentIndexes = data.GetGSData("opponentIndexes")?.BaseData as Dictionary<string, object> ?? new Dictionary<string, object>();
 			uploads = new Dictionary<string, byte[]>();
 			uploadTokens = new Dictionary<string, Connection>();
-		}
-
-		static Dictionary<string, object> Nested(Dictionary<string, object> state, string key)
-		{
-			object value;
-			return state.TryGetValue(key, out value) ? value as Dictionary<string, object> : null;
 		}
 
 		/// <summary>Writes the player's state to its file when a request has changed it.</summary>
