@@ -105,12 +105,10 @@ namespace Connect4Tests
 		}
 
 		// Opens a single game of the mode ("StandardGame", "TimedGame", "TimedTurnsGame") from the
-		// menu, with the time limit's dropdown index for the timed ones, and starts it.
-		protected void StartSingleGame(string mode = "StandardGame", int timeLimit = -1)
+		// menu and starts it.
+		protected void StartSingleGame(string mode = "StandardGame")
 		{
 			Run("click OkayButton", "click SingleGameButton", "click " + mode, "wait 2");
-			if (timeLimit >= 0)
-				Run("pick TimeLimitDropdown " + timeLimit);
 			Run("click StartGameButton");
 			Until(() => SinglePlayerGameManager.instance.enabled, 3, "the game to start");
 		}

@@ -2,6 +2,7 @@
 // the player's own commands: start, single games and their modes, undo and the opponents.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Connect4;
@@ -102,13 +103,15 @@ namespace Connect4Tests
 			Assert.Equal("Magnus", Text("OpponentNameText"));
 			Run("click StartGameButton", "wait 2");
 			WaitForYourMove();
-			int computer = Counters(1);
+			// every space: its player, whether it is enabled and its sprite
+			CounterBoard board = SinglePlayerGameManager.instance.gameBoard;
+			Func<List<(int, bool, Sprite)>> spaces = () => board.m_BoardSpaces.Cast<Counter>().Select(c => (c.playerNumber, c.isEnabled, c.rend.sprite)).ToList();
+			var before = spaces();
 			Run("tap 0", "wait 3");
 			WaitForYourMove();
 			Assert.Equal(1, Counters(0));
 			Run("click UndoButton", "wait 1");
-			Assert.Equal(0, Counters(0));
-			Assert.Equal(computer, Counters(1));
+			Assert.Equal(before, spaces());
 			Assert.Equal(2L, GameSparksServer.Goods["UNDO_TOKEN"]);
 			Assert.Equal("2", Text("TokensText"));
 

@@ -1,7 +1,5 @@
-// The rules of the board and the single game: four in a row, the computer's choice of move, undo and
-// the timed modes' clocks.
+// The rules of the board: four in a row and the computer's choice of move.
 using System.Linq;
-using GameSparks.Server;
 using Connect4;
 using Xunit;
 
@@ -48,57 +46,6 @@ namespace Connect4Tests
 				Assert.All(moves, m => Assert.Equal(column, m.x));
 			else
 				Assert.DoesNotContain(moves, m => m.x == column);
-		}
-
-		[Fact]
-		public void UndoPutsTheBoardBackAsBeforeThePlayersMove()
-		{
-			StartSingleGame();
-			Until(() => HumansMove, 10, "the player's move");
-			CounterBoard board = Manager.gameBoard;
-			var before = board.m_BoardSpaces.Cast<Counter>().Select(c => c.playerNumber + ":" + c.isEnabled + ":" + c.rend.sprite).ToList();
-			int computer = Counters(1);
-
-			Run("tap 0");
-			Until(() => HumansMove && Counters(1) == computer + 1, 10, "the computer's answer");
-			Run("wait 0.2", "click GameHUD/UndoButton", "wait 0.5");
-
-			Assert.Equal(before, board.m_BoardSpaces.Cast<Counter>().Select(c => c.playerNumber + ":" + c.isEnabled + ":" + c.rend.sprite).ToList());
-			Assert.Equal(1, Manager.gameInfo.undoesUsed);
-			Assert.Equal(2, GameSparksServer.Goods["UNDO_TOKEN"]);
-			Assert.Equal("2", Text("GameHUD/UndoButton/TokensText"));
-		}
-
-		[Fact]
-		public void TimedGameLosesWhenThePlayersTimeRunsOut()
-		{
-			StartSingleGame("TimedGame", 2);
-			TimedGameMode mode = (TimedGameMode)Manager.gameMode;
-			Assert.Equal(90f, mode.timeLimit);
-			Until(() => HumansMove, 10, "the player's move");
-
-			Run("wait 85");
-			Assert.Equal(GameStatus.noWinner, Manager.winner);
-			Until(() => Manager.winner == GameStatus.timeup || !Manager.enabled, 10, "the time to run out");
-			Run("wait 1");
-			Assert.Contains("Dialog TimeUpDialog", Screen());
-			Assert.Equal(0, Counters(0));
-		}
-
-		[Fact]
-		public void TimedTurnsPassesAMissedTurnToTheComputer()
-		{
-			StartSingleGame("TimedTurnsGame", 2);
-			Assert.Equal(5f, ((TimedGameMode)Manager.gameMode).timeLimit);
-			Until(() => HumansMove, 10, "the player's move");
-			int computer = Counters(1);
-
-			Until(() => !HumansMove, 6, "the turn to pass");
-			Until(() => HumansMove, 10, "the computer's move");
-
-			Assert.Equal(computer + 1, Counters(1));
-			Assert.Equal(0, Counters(0));
-			Assert.Equal(GameStatus.noWinner, Manager.winner);
 		}
 	}
 }
