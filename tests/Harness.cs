@@ -108,8 +108,7 @@ namespace Connect4Tests
 		// menu and starts it.
 		protected void StartSingleGame(string mode = "StandardGame")
 		{
-			Run("click OkayButton", "click SingleGameButton", "click " + mode, "wait 2");
-			Run("click StartGameButton");
+			Run("click OkayButton", "click SingleGameButton", "click " + mode, "wait 2", "click StartGameButton");
 			Until(() => SinglePlayerGameManager.instance.enabled, 3, "the game to start");
 		}
 
