@@ -58,6 +58,8 @@ public class AdManager : MonoBehaviour
 
 	public static void RequestInterstitial()
 	{
+		if (interstitial != null)
+			interstitial.Destroy();
 		interstitial = new InterstitialAd(interstitialD);
 		AdRequest request = new AdRequest.Builder().Build();
 		interstitial.LoadAd(request);

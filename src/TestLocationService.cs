@@ -83,6 +83,9 @@ public class TestLocationService : MonoBehaviour
 
 		if (www.error != null)
 		{
+			if (progDlg.gameObject.activeSelf)
+				progDlg.Hide();
+
 			callback("Error");
 			yield break;
 		}
