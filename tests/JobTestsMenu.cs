@@ -216,14 +216,17 @@ namespace Connect4Tests
 
 			var controller = new GameSparks.Platforms.TimerController();
 			controller.Initialize();
-			var timer = new GameSparks.Platforms.UnityTimer();
+			GameSparks.Platforms.UnityTimer timer = new GameSparks.Platforms.UnityTimer(), slow = new GameSparks.Platforms.UnityTimer();
 			timer.SetController(controller);
-			int fired = 0;
-			timer.Initialize(1, () => fired++);
+			slow.SetController(controller);
+			int fired = 0, slowFired = 0;
+			// intervals are in milliseconds, and a timer may stop itself when it fires
+			timer.Initialize(1, () => { fired++; timer.Stop(); });
+			slow.Initialize(1000, () => slowFired++);
 			System.Threading.Thread.Sleep(2);
 			controller.Update();
 			Assert.Equal(1, fired);
-			timer.Stop();
+			Assert.Equal(0, slowFired);
 			System.Threading.Thread.Sleep(2);
 			controller.Update();
 			Assert.Equal(1, fired);

@@ -20,11 +20,12 @@ namespace GameSparks.Platforms
 
 		public void Update() {
 			var now = DateTime.UtcNow.Ticks;
-			var elapsedSinceLastUpdate = now - this.timeOfLastUpdate;
-			// This is the same as setting the time to now; elapsed values are in 100-nanosecond
-			// ticks.
-			this.timeOfLastUpdate += elapsedSinceLastUpdate;
-			foreach( var timer in timers ) {
+			// Elapsed values are whole milliseconds, the unit of the timers' intervals; the rest of
+			// a millisecond is left for the next update.
+			var elapsedSinceLastUpdate = (now - this.timeOfLastUpdate) / TimeSpan.TicksPerMillisecond;
+			this.timeOfLastUpdate += elapsedSinceLastUpdate * TimeSpan.TicksPerMillisecond;
+			// A copy, since a timer's callback may stop it and so take it off the list.
+			foreach( var timer in timers.ToArray() ) {
 				timer.Update(elapsedSinceLastUpdate);
 			}
 		}

@@ -46,9 +46,9 @@ namespace GameSparks.Platforms
 		{
 			if (running) {
 				elapsedTicks += ticks;
-				// The interval is compared in raw ticks. The timer fires at most once per Update
-				// and carries the remainder over: with an interval of 5, 12 elapsed ticks fire
-				// once and keep 7, so it fires again on the next Update.
+				// The interval and the elapsed time are in milliseconds. The timer fires at most once
+				// per Update and carries the remainder over: with an interval of 5, 12 elapsed
+				// milliseconds fire once and keep 7, so it fires again on the next Update.
 				if( elapsedTicks > interval ) {
 					elapsedTicks -= interval;
 					if( callback != null ) {
