@@ -118,6 +118,12 @@ namespace Connect4Tests
 			// the strongest opponent beats a player who plays the leftmost column with room
 			Assert.Equal("GameLostDialog", PlayToEnd(0));
 			int you = Counters(0);
+			// an undo the server refuses (it holds no token) leaves the game over, its dialog shown again
+			GameSparksServer.Goods["UNDO_TOKEN"] = 0;
+			Run("click GameLostDialog/UndoButton", "wait 2");
+			Assert.Equal("GameLostDialog", GameOverDialog());
+			Assert.Equal(you, Counters(0));
+			GameSparksServer.Goods["UNDO_TOKEN"] = 2;
 			Run("click GameLostDialog/UndoButton", "wait 2");
 			Assert.Null(GameOverDialog());
 			Assert.Equal(1L, GameSparksServer.Goods["UNDO_TOKEN"]);

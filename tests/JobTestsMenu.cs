@@ -59,14 +59,18 @@ namespace Connect4Tests
 		public void ChooseCounter_DraggedCountersAreSavedAndTheBoardUsesThem()
 		{
 			Run("click OkayButton", "click ChooseCounterButton", "wait 2");
+			Vector3 start = Find("CounterHolder").transform.localPosition;
 			Run("drag Green(Clone) PlayerSlot", "drag Blue(Clone) AiSlot");
 			Assert.Contains("#0 PlayerCounter: Green  #0 AiCounter: Blue", Screen());
 			Run("click ChooseCounterDialog/OkayButton", "wait 2");
 			Assert.True(File.Exists(Path.Combine(dataPath, "playerCounter.png")));
 
-			// a change that is cancelled is not kept
-			Run("click ChooseCounterButton", "wait 2", "drag Orange(Clone) PlayerSlot", "click ChooseCounterDialog/CancelButton", "wait 2");
-			Run("click SingleGameButton", "click StandardGame", "wait 2");
+			// a change that is cancelled is not kept; a list scrolled on opens again at its start
+			Run("click ChooseCounterButton", "wait 2", "click NextButton", "wait 1", "drag Orange(Clone) PlayerSlot", "click ChooseCounterDialog/CancelButton", "wait 2");
+			Run("click ChooseCounterButton", "wait 2");
+			Assert.Equal(start, Find("CounterHolder").transform.localPosition);
+			Assert.Contains("[PrevButton (off)]  [NextButton]", Screen());
+			Run("click ChooseCounterDialog/CancelButton", "wait 2", "click SingleGameButton", "click StandardGame", "wait 2");
 			Assert.Contains("you X (Green), computer O (Blue)", Screen());
 		}
 
@@ -170,15 +174,25 @@ namespace Connect4Tests
 				for (int y = 0; y < 4; y++)
 					tex.SetPixel(x, y, Color.green);
 			tex.Apply();
-			ImageManager.UploadImage(tex);
+			string uploaded = "";
+			ImageManager.UploadImage(tex, r => uploaded = r);
 			Run("wait 1");
 			Assert.Equal(1, GameSparksServer.Uploads);
+			Assert.Contains("uploadId", uploaded);
 			string id = System.Text.RegularExpressions.Regex.Match(Log, "UploadID: (\\S+)").Groups[1].Value;
 			Sprite got = null;
 			ImageManager.DownloadAFile(id, s => got = s);
 			Run("wait 1");
 			Assert.NotNull(got);
 			Assert.Equal(Color.green, got.texture.GetPixel(2, 2));
+
+			// a refused upload answers null
+			ImageManager manager = UnityEngine.Object.FindObjectOfType<ImageManager>();
+			object upload = typeof(ImageManager).GetMethod("_uploadImage", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(manager, new object[] { "http://" + GameSparksServer.FileHost + "/upload/none", tex, (Action<string>)(r => uploaded = r) });
+			manager.StartCoroutine((System.Collections.IEnumerator)upload);
+			Run("wait 1");
+			Assert.Null(uploaded);
 		}
 
 		[Fact]

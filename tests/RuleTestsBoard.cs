@@ -30,11 +30,13 @@ namespace Connect4Tests
 		}
 
 		// The strongest computer player (no errors, no change of attitude) on a laid-out board: it
-		// takes its own four, blocks the player's, and will not play under the player's four.
+		// takes its own four, blocks the player's, and will not play under the player's four, even
+		// where that would also give the player a lesser pattern and every other move is quiet.
 		[Theory]
 		[InlineData("XXX..../OOO....", 3, true)]
 		[InlineData("OOO..../XXX...O", 3, true)]
 		[InlineData("XXX..../OXO.O.X", 3, false)]
+		[InlineData("XXX..../OOX..../XXX..../XXO..../OOX..../XOO..../XOX....", 3, false)]
 		public void ComputerWinsBlocksAndAvoidsGivingAFour(string picture, int column, bool plays)
 		{
 			OpenSingleGame();
@@ -46,6 +48,18 @@ namespace Connect4Tests
 				Assert.All(moves, m => Assert.Equal(column, m.x));
 			else
 				Assert.DoesNotContain(moves, m => m.x == column);
+		}
+
+		// a pattern's mirror image is new: the pattern itself stays as it was
+		[Fact]
+		public void ReversedPatternLeavesTheSourcePattern()
+		{
+			CounterPattern pattern = CounterPattern.pattern1;
+			CounterPattern mirror = pattern.Reversed;
+			Assert.Equal(new[] { 0, 0, 0, 1, 2 }, pattern.matchPlayerSpaces.Select(s => s.x));
+			Assert.Equal(3, pattern.mustBeEmptySpaces[0].x);
+			Assert.Equal(new[] { 0, 0, 0, -1, -2 }, mirror.matchPlayerSpaces.Select(s => s.x));
+			Assert.Equal(-3, mirror.mustBeEmptySpaces[0].x);
 		}
 	}
 }

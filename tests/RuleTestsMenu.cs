@@ -189,6 +189,23 @@ namespace Connect4Tests
 			Assert.Equal(expected, answer);
 		}
 
+		// with no location, a second lookup's progress dialog starts empty and runs its full time again
+		[Fact]
+		public void LocationProgressStartsEmptyOnEachLookup()
+		{
+			TestLocationService service = UnityEngine.Object.FindObjectOfType<TestLocationService>();
+			string answer = null;
+			service.GetCountryCode(c => answer = c);
+			Until(() => answer != null, 20, "the first lookup to run out");
+			answer = null;
+			service.GetCountryCode(c => answer = c);
+			Run("wait 5");
+			Assert.Null(answer);
+			Assert.True(IsOpen("LocationDetectionProgressDialog"));
+			Until(() => answer != null, 20, "the second lookup to run out");
+			Assert.Equal("Error", answer);
+		}
+
 		// dlc.dat keeps the owned DLC images for the next start; the server's list then replaces them
 		[Fact]
 		public void DlcImagesAreKeptInDlcDatUntilTheServersListComes()

@@ -173,12 +173,13 @@ namespace Connect4 {
                 }
 
                 // These always put player 1 on the space and test player 0 on the cell above,
-                // whichever player is being scored. They run from the strongest tier down.
-                CheckOpponentWouldWinNextMove (space);
+                // whichever player is being scored. The win check runs last, so that a lower tier's
+                // 1 cannot lift a space that gives away a win.
                 CheckOpponentWouldGetPriorityPatternNextMove (space);
                 CheckOpponentWouldGetDoubleEndPatternNextMove (space);
                 CheckOpponentWouldGetStdPatternNextMove (space);
                 CheckOpponentWouldGetPreDoubleNextMove (space);
+                CheckOpponentWouldWinNextMove (space);
             }
 
             return new PlayerMoveScores(this){
@@ -188,7 +189,7 @@ namespace Connect4 {
 
         /// <summary>
         /// If player 1 playing here would let player 0 complete a four on the cell directly above,
-        /// the space's score drops to 0.
+        /// the space's score drops to -1, below every space that does not.
         /// </summary>
         private void CheckOpponentWouldWinNextMove(Vector2Int space) {
             if (space.moveScore < AIBrain.WIN_LINE_SCORE-1) {
@@ -208,7 +209,7 @@ namespace Connect4 {
 
                 // Above 998 accepts the 999 a player-0 win scores.
                 if (nextSpace.moveScore > AIBrain.WIN_LINE_SCORE-2) {
-                    space.moveScore = 0;
+                    space.moveScore = -1;
                 }
             }
         }
@@ -225,8 +226,7 @@ namespace Connect4 {
 
                 m_boardSpaces [space.x, space.y].playerNumber = -1;
 
-                // A demoted space gets 1 rather than 0, which keeps it above one that gives away a
-                // win.
+                // A demoted space gets 1, which keeps it above one that gives away a win.
                 if (nextSpace.moveScore > AIBrain.PRIORITY_PATTERN_SCORE-2) {
                     space.moveScore = 1;
                 }

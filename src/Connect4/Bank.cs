@@ -49,6 +49,9 @@ namespace Connect4
 
             // Rows are added when the response arrives, after the dialog has opened.
             new AccountDetailsRequest().Send(details => {
+                // a failed request has no goods to list
+                if (details.HasErrors)
+                    return;
                 foreach (var item in details.VirtualGoods.BaseData)
                 {
                     if(item.Key.StartsWith("DLC_"))

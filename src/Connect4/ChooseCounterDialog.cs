@@ -65,7 +65,11 @@ namespace Connect4
 		{
 			ClearCounters();
 
+			// the list starts again at its first position, moved back there with its buttons
+			counterHolder.transform.localPosition -= Vector3.left * 128 * counterHolderPos;
 			counterHolderPos = 0;
+			prevButton.interactable = false;
+			nextButton.interactable = true;
 
 			var ownedCounters = DLCManager.instance.GetOwnedCounters();
 			foreach(var ownedCounter in ownedCounters)

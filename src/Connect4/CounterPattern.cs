@@ -26,29 +26,26 @@ namespace Connect4
 
 
         /// <summary>
-        /// Builds a mirror image across the anchor's column. Each array is copied into a new one so
-        /// the source pattern's arrays are not shared. playerNumber and patternStartSpace are left
-        /// at their defaults on the result.
+        /// Builds a mirror image across the anchor's column. Each array is copied, cell by cell, into
+        /// a new one so the source pattern's arrays and cells are not shared. playerNumber and
+        /// patternStartSpace are left at their defaults on the result.
         /// </summary>
         public CounterPattern Reversed { 
             get {
                 CounterPattern pattern = new CounterPattern();
-                pattern.matchPlayerSpaces = new Vector2Int[matchPlayerSpaces.Length];
-                matchPlayerSpaces.CopyTo(pattern.matchPlayerSpaces, 0);
+                pattern.matchPlayerSpaces = System.Array.ConvertAll(matchPlayerSpaces, s => new Vector2Int(s.x, s.y));
                 foreach(var space in pattern.matchPlayerSpaces)
                 {
                     space.x = -space.x;
                 }
 
-                pattern.mustBeEmptySpaces = new Vector2Int[mustBeEmptySpaces.Length];
-                mustBeEmptySpaces.CopyTo(pattern.mustBeEmptySpaces, 0);
+                pattern.mustBeEmptySpaces = System.Array.ConvertAll(mustBeEmptySpaces, s => new Vector2Int(s.x, s.y));
                 foreach(var space in pattern.mustBeEmptySpaces)
                 {
                     space.x = -space.x;
                 }
 
-                pattern.mustBeEmptySpaceOverSpaces = new Vector2Int[mustBeEmptySpaceOverSpaces.Length];
-                mustBeEmptySpaceOverSpaces.CopyTo(pattern.mustBeEmptySpaceOverSpaces, 0);
+                pattern.mustBeEmptySpaceOverSpaces = System.Array.ConvertAll(mustBeEmptySpaceOverSpaces, s => new Vector2Int(s.x, s.y));
                 foreach(var space in pattern.mustBeEmptySpaceOverSpaces)
                 {
                     space.x = -space.x;

@@ -61,16 +61,16 @@ namespace Connect4
         IEnumerator GetCloudDLCList()
         {
             Debug.Log("Start get dlc from cloud.");
-            // Polls every 0.1 s until store info loads; after each 20 s, then 10 s, it adds an
-            // extra 10 s wait.
+            // Polls every 0.1 s until store info loads; after the first 20 s of polling, and then
+            // after each further 10 s, it adds an extra 10 s wait.
             float timeOut = Time.time + 20;
             while (Store.hasVirtualGoodsInfos == false)
             {
                 yield return Yield.GetWaitForSeconds(0.1f);
                 if (Time.time >= timeOut)
                 {
-                    timeOut = Time.time + 10;
                     yield return Yield.GetWaitForSeconds(10);
+                    timeOut = Time.time + 10;
                 }
             }
 
@@ -96,7 +96,7 @@ namespace Connect4
                                 // Each downloaded image rewrites the whole file, so dlc.dat
                                 // reflects only images loaded so far.
                                 ImageManager.GetDownloadableImage(Store.GetVirtualGoodInfo(item.Key).virtualGood.ShortCode, (Sprite spr)=>{
-                                    script.dlc.Add(item.Key, new ImageInfo(spr.texture));
+                                    script.dlc[item.Key] = new ImageInfo(spr.texture);
                                     File.WriteAllText(Path.Combine(Application.persistentDataPath, "dlc.dat"), JsonMapper.ToJson(script.dlc));
                                 });
                             }

@@ -55,6 +55,13 @@ namespace Connect4
 		{
 			new GetUploadUrlRequest().Send((response) =>
 			{
+				// with no upload address there is nothing to upload to
+				if (response.HasErrors)
+				{
+					if (callback != null)
+						callback(null);
+					return;
+				}
 	            instance.StartCoroutine(instance._uploadImage(response.Url, tex, callback));
 			});
 		}
@@ -77,10 +84,9 @@ namespace Connect4
 	            Debug.Log(w.text);
 	        }
 
-			// The callback gets the response text even when the upload failed, so callers cannot
-			// tell failure from success by this argument alone.
+			// The callback gets the response text, or null when the upload failed.
 			if  (callback != null)
-				callback(w.text);
+				callback(w.error != null ? null : w.text);
 	    }
 
 		public static void DownloadAFile(string imageId, Image targetImage)

@@ -13,6 +13,7 @@ namespace Connect4
 		public void Show (System.Action progressDoneCallback) 
 		{
 			gameObject.SetActive(true);
+			progress = 0;
 
 			// hide the success message
 			transform.FindAnyChild<Text>("SuccessText").gameObject.SetActive(false);

@@ -73,6 +73,8 @@ public class MessageBox : MonoBehaviour {
 	void ShowDialog(string title, int titleFontSize, bool autoDismiss, Action<DialogResult> closedCallback, params GameObject[] items){
 		if(tweenDialog == null) //if this dialog showing for the first time
 			Init();
+		// an earlier message's auto-dismiss must not close this one
+		CancelInvoke("Hide");
 		
 		this.title.text = title;
 		this.title.fontSize = titleFontSize;

@@ -338,6 +338,11 @@ public class RegionSelector : MonoBehaviour
 		GS.GameSparksAuthenticated += OnGameSparksAuthenticated;
 	}
 
+	void OnDestroy()
+	{
+		GS.GameSparksAuthenticated -= OnGameSparksAuthenticated;
+	}
+
 	/// <summary>
 	/// Codes are separated by newlines and empty entries are dropped; a repeated code keeps its
 	/// first manager and logs a warning.
@@ -451,9 +456,7 @@ public class RegionSelector : MonoBehaviour
 		while(!GS.Authenticated & Time.time <= timeout)
 			yield return null; //wait for authentication to finish, or timeout
 
-		// If authentication completes in the very frame the timeout is reached, this check still
-		// treats it as a failure.
-		if(Time.time >= timeout)
+		if(!GS.Authenticated)
 		{
 			MessageBoxNew.instance.ShowConnectionErrorMessage();
 			yield break;

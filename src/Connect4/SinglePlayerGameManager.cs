@@ -75,6 +75,9 @@ namespace Connect4
 			{
 				new AccountDetailsRequest().Send((response) =>
 				{
+					// a failed request has no goods to count
+					if (response.HasErrors)
+						return;
 					undoTokens = (int)response.VirtualGoods.GetNumber("UNDO_TOKEN").GetValueOrDefault();
 					GameHUD.SetUndoButtonsText(undoTokens);
 				});
@@ -209,7 +212,8 @@ namespace Connect4
 			Yield.Pause(gameOverDelay, this, () =>
 			{
 				gameBoard.StopFlashLine();
-				GameHUD.ShowGameOverDialog(winner, gameInfo, (result) =>
+				Action<DialogResult> hiddenCallback = null;
+				GameHUD.ShowGameOverDialog(winner, gameInfo, hiddenCallback = (result) =>
 				{
 					if (result == DialogResult.yes)
 					{
@@ -228,6 +232,11 @@ namespace Connect4
 								waitingForMove = true;
 								winner = GameStatus.noWinner;
 								enabled = true;
+							}
+							else
+							{
+								// the undo was refused: the game stays over and its dialog shows again
+								GameHUD.ShowGameOverDialog(winner, gameInfo, hiddenCallback);
 							}
 						});
 					}
@@ -334,6 +343,7 @@ namespace Connect4
 			new LogEventRequest()
 				.SetEventKey("GRANT_CURRENCY_1")
 				.SetEventAttribute("AMOUNT", amount)
+				.SetDurable(true)
 				.Send((response) =>
 				{
 					if (!response.HasErrors)
@@ -375,10 +385,10 @@ namespace Connect4
 								UndoSystem.Undo();
 								undoTokens--;
 								GameHUD.SetUndoButtonsText(undoTokens);
-
-								if (callback != null)
-									callback(response);
 							}
+
+							if (callback != null)
+								callback(response);
 						});
 			}
 			else

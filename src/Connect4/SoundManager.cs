@@ -51,6 +51,9 @@ namespace Connect4{
 
 		IEnumerator _playSoundEffect (AudioSource aSource, AudioClip clip, Mixer mixer, float volume, bool looping){
 
+			// With every source busy there is none to play on, and the effect is skipped.
+			if(aSource == null) yield break;
+
 			aSource.clip = clip;
 			// Takes the first mixer group whose name matches the enum name, so the mixer must
 			// contain groups named Music and SFX.
@@ -91,8 +94,7 @@ namespace Connect4{
 					return s;
 				}
 			}
-			// Null when all poolCount sources are busy; playSoundEffect then passes it to the
-			// coroutine unchecked.
+			// Null when all poolCount sources are busy; the coroutine then plays nothing.
 			return null;
 		}
 

@@ -127,7 +127,7 @@ namespace Connect4
 				// Goods without a slot tag give -1 and are skipped. If the range 50–99 is full,
 				// GetFreeIndex also returns -1.
 				int index = GetAdjustedIndex(item.storeIndex);
-				if (item.storeIndex == -1)
+				if (index == -1)
 					continue;
 
 				var slot = slots[index];
@@ -247,6 +247,9 @@ namespace Connect4
 		{
 			new AccountDetailsRequest().Send((details) =>
 			{
+				// a failed request has no gold or goods to show
+				if (details.HasErrors)
+					return;
 				SetVirtualCurrency((int)details.Currency1.GetValueOrDefault());
 				SetUndoes((int)details.VirtualGoods.GetNumber("UNDO_TOKEN").GetValueOrDefault());
 			});

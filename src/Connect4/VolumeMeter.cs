@@ -35,7 +35,7 @@ namespace Connect4 {
 
 		private void Awake() {
 			leds = GetComponentsInChildren<Led>();
-			volumeStepSize = (Mathf.Abs(minDB) - maxDB) / rangeMax;
+			volumeStepSize = (maxDB - minDB) / rangeMax;
 
 			transform.FindAnyChild<Button>("VolUpButton").onClick.AddListener(()=>ChangeVolume(ChangeVolumeDirection.up));
 			transform.FindAnyChild<Button>("VolDownButton").onClick.AddListener(()=>ChangeVolume(ChangeVolumeDirection.down));
