@@ -93,6 +93,8 @@ namespace Connect4
 				}, 
 				(errResponse) => 
 				{
+					GetComponent<TweenScaleDialog>().HideDialog();
+					LeagueManager.ShowInternetConnectionRequiredDialog();
 				});
 		}
 
